@@ -1,0 +1,8 @@
+public enum AdroidActivityResultCodes  {
+	/// <summary>
+	/// These match Android's Activity result codes, where OK is -1, not 0.
+	/// </summary>
+	RESULT_OK = -1,
+	RESULT_CANCELED = 0,
+	RESULT_FIRST_USER = 1
+}

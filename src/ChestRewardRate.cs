@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ChestRewardRate {
+	public int rate;
+	public int amount;
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using DG.Tweening;
+
+public class CrewAddPopup : Popup
+{
+    public UIGrid grid;
+    public GameObject crewListObj;
+	public UILabel titleLabel;
+
+    List<CrewData> datas = new List<CrewData>();
+    public override void Start()
+    {
+        datas.Clear();
+        List<CrewData> rawList = GameManager.Instance.GetAvailableCrewList();
+		titleLabel.text = GameManager.Instance.GetText ("mercenary");
+        List<int> tempDatas = new List<int>();
+        for (int i = 0; i < rawList.Count; i++)
+        {
+            tempDatas.Add(rawList[i].id);
+        }
+        tempDatas.Sort();
+
+        for (int j = 0; j < tempDatas.Count; j++)
+        {
+            for (int i = 0; i < rawList.Count; i++)
+            {
+                if (rawList[i].id == tempDatas[j])
+                {
+                    datas.Add(rawList[i]);
+                    break;
+                }
+            }
+        }
+        for (int i = 0; i < datas.Count; i++)
+        {
+            GameObject item = Instantiate(crewListObj);
+            item.name = "crew_list_item" + i;
+            item.transform.parent = grid.transform;
+            item.transform.localScale = Vector3.one;
+            item.GetComponent<CrewAddListItem>().SetData(datas[i], this);
+        }
+        
+  
+        grid.Reposition();
+
+    }
+
+    public override void Close()
+    {
+        base.Close();
+    }
+
+    public override void DestroyObj()
+    {
+        base.DestroyObj();
+        if (TutorialManager.Instance != null)
+        { 
+            TutorialManager.Instance.Next();
+        }
+    }
+
+}
+
+[System.Serializable]
+public class CrewPosData
+{
+    public int id;
+    public Vector3 pos;
+}

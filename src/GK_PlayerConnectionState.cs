@@ -1,0 +1,11 @@
+/// <summary>
+/// GK_PlayerConnection state.
+/// </summary>
+public enum GK_PlayerConnectionState {
+	/// <summary>
+	/// Unknown is 0, so an unset connection state reads as Unknown.
+	/// </summary>
+	Unknown = 0,
+	Connected = 1,
+	Disconnected = 2
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class HPObject : MonoBehaviour {
+	public UISprite frame;
+	public UISprite bar;
+
+	private Tweener tweener, tweener1, tweener2;
+
+	/// <summary>
+	/// Shows the bar at full opacity and tweens the fill; it hides itself two seconds after the
+	/// last call.
+	/// </summary>
+	public void SetHP(long total, long current) {
+		// Kill with complete so an interrupted fill snaps to its previous target before the new
+		// tween starts.
+		if (tweener != null)
+			tweener.Kill (true);
+
+		if (tweener1 != null)
+			tweener1.Kill ();
+		if (tweener2 != null)
+			tweener2.Kill ();
+
+		gameObject.SetActive (true);
+		CancelInvoke ("FadeOut");
+		frame.alpha = 1f;
+		bar.alpha = 1f;
+
+		Invoke ("FadeOut", 2.0f);
+
+		// A total of zero gives a non-finite fill.
+		float fill = (float)(current) / (float)(total);
+		tweener = DOTween.To (() => bar.fillAmount, x => bar.fillAmount = x, fill, 0.4f);
+	}
+
+	void FadeOut() {
+		tweener1 = DOTween.To (() => frame.alpha, x => frame.alpha = x, 0f, 0.2f).OnComplete(()=>{
+			this.gameObject.SetActive(false);
+		});
+		tweener2 = DOTween.To (() => bar.alpha, x => bar.alpha = x, 0f, 0.2f);
+	}
+}
