@@ -377,6 +377,7 @@ public class BattleManager : MonoBehaviour {
 
         isStartGame = true;
         CheckVeniceBtnObj();
+        TickCheckNewObj();
 
         isBossEnter = GameManager.Instance.PlayerData.isBossEnter;
         SetBossEnter(isBossEnter);

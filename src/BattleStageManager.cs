@@ -100,6 +100,11 @@ public class BattleStageManager : MonoBehaviour
         {
             Destroy(character.skill.skillEffect.gameObject);
         }
+
+        if (character.skill.skillAni != null)
+        {
+            Destroy(character.skill.skillAni.gameObject);
+        }
             
         Destroy(character);
     }

@@ -22,6 +22,8 @@ public class ChargeAutoPopup : Popup {
 		btnShopLabel.text = GameManager.Instance.GetText ("charge_shop");
 		btnAdLabel.text = GameManager.Instance.GetText ("view_advertisement");
 		btnAdSprite.spriteName = "popup button_05";
+		autoRemainTime = GameManager.Instance.GetAutoChargeRemainTime ();
+		UpdateChargeAdBtn ();
 	}
 
 	void UpdateChargeAdBtn() {

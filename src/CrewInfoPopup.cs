@@ -8,7 +8,7 @@ using DG.Tweening.Plugins;
 
 /// <summary>
 /// Popup showing one crew member's card count, cost checks and stats, then playing the summon or
-/// reinforce reveal. Grade.None marks a crew not yet summoned.
+/// reinforce reveal. CrewGrade.NONE marks a crew not yet summoned.
 /// </summary>
 public class CrewInfoPopup : Popup
 {
@@ -48,7 +48,7 @@ public class CrewInfoPopup : Popup
     /// </summary>
     private void SetInfoBtns()
     {
-        if (thisData.grade == Grade.None || GameManager.Instance.IsMiningCrew(thisData.id))
+        if (thisData.grade == CrewGrade.NONE || GameManager.Instance.IsMiningCrew(thisData.id))
         {
             setBtnSprite.spriteName = "popup button_01";
             setBtnLabel.effectColor = disableLabelColor;
@@ -81,7 +81,7 @@ public class CrewInfoPopup : Popup
             evolveBtnLabel.effectColor = disableLabelColor;
         }
 
-        if (thisData.grade == Grade.None)
+        if (thisData.grade == CrewGrade.NONE)
         {
             evolveBtnLabel.text = GameManager.Instance.GetText("summon");
         }
@@ -134,8 +134,8 @@ public class CrewInfoPopup : Popup
         infoStatLabel.text = GetStatLabel();
         infoLevelLabel.text = "Lv " + data.level.ToString();
         // An unsummoned crew is drawn as a black silhouette.
-        infoCharacterTexture.color = (data.grade == Grade.None) ? Color.black : Color.white;
-        int needCard = (data.grade == Grade.None) ? GameManager.Instance.crewSummonRequireCard : GameManager.Instance.crewReinforceRequireCard;
+        infoCharacterTexture.color = (data.grade == CrewGrade.NONE) ? Color.black : Color.white;
+        int needCard = (data.grade == CrewGrade.NONE) ? GameManager.Instance.crewSummonRequireCard : GameManager.Instance.crewReinforceRequireCard;
         // The float cast keeps the division from truncating: 3 cards of 10 give a fill of 0.3
         // rather than 0. A zero requirement would divide by zero.
         cardGaugeSprite.fillAmount = (float)data.currentCards / needCard;
@@ -146,13 +146,13 @@ public class CrewInfoPopup : Popup
         checkLabel1.text = string.Format(GameManager.Instance.GetText("crew_check_card"), thisData.currentCards, needCard);
 
         // Summoning costs the level-1 cost from the stat table. Reinforcing uses a fixed 10000000.
-        ulong needCoin = (data.grade == Grade.None) ? GameManager.Instance.crewLevelStatModel[data.id][0].cost : 10000000;
+        ulong needCoin = (data.grade == CrewGrade.NONE) ? GameManager.Instance.crewLevelStatModel[data.id][0].cost : 10000000;
         checkSprite2.SetActive(GameManager.Instance.PlayerData.coin >= needCoin);
         checkLabel2.text = string.Format(GameManager.Instance.GetText("crew_check_coin"), GameManager.Instance.GetNumText(GameManager.Instance.PlayerData.coin), GameManager.Instance.GetNumText(needCoin));
 
         // Summoning needs no badges, so its badge check always passes.
         int needBadge = 0;
-        if (data.grade != Grade.None)
+        if (data.grade != CrewGrade.NONE)
         {
             needBadge = GameManager.Instance.GetCrewReinforRequireBadge(thisData.reinforce);
         }
@@ -207,7 +207,7 @@ public class CrewInfoPopup : Popup
         // Ignores the click while the button carries the disabled sprite that SetInfoBtns
         // assigned.
         if (evolveBtnSprite.spriteName == "popup button_01") return;
-        if (thisData.grade == Grade.None)
+        if (thisData.grade == CrewGrade.NONE)
         {
             if (GameManager.Instance.SummonCrew(thisData))
             {
@@ -365,7 +365,7 @@ public class CrewInfoPopup : Popup
         // the title needs the old grade.
         CrewData cData = GameManager.Instance.GetCrewData(thisData.id);
 
-        if (thisData.grade == Grade.None)
+        if (thisData.grade == CrewGrade.NONE)
         {
             upgradeTitleSprite.spriteName = "colleague";
             upgradeDescLabel.text = string.Format(GameManager.Instance.GetText("crew_summon_success"), GameManager.Instance.GetText(thisData.name));

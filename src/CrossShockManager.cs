@@ -6,8 +6,8 @@ public class CrossShockManager : SA_Singleton<CrossShockManager>
 {
 	public const int rewardGem = 30;
 
-	string url = "http://www.crossshock.com:9696/Client/";
-	string iconUrl = "http://www.crossshock.com/Icon/";
+	string url = (System.Environment.GetEnvironmentVariable("CROSS_SHOCK_URL") ?? "http://www.crossshock.com:9696/") + "Client/";
+	string iconUrl = (System.Environment.GetEnvironmentVariable("CROSS_SHOCK_URL") ?? "http://www.crossshock.com/") + "Icon/";
 	string appKey = "YOUR_APP_KEY";
 
 	string userKey = string.Empty;

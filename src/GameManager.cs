@@ -654,6 +654,7 @@ public class GameManager : MonoBehaviour
 		// Cards are taken before the crew entry is checked. Code reaching this point needs an
 		// existing crew entry for this id.
 		playerData.crewData[data.id.ToString()].cards -= crewSummonRequireCard;
+		UseCoin(cost);
 
 		if(playerData.crewData.ContainsKey(data.id.ToString()))
 		{
@@ -1281,7 +1282,7 @@ public class GameManager : MonoBehaviour
 		// 코인량, 차감정도, 반짝임정도
 		if(playerLevelStatList.Count > playerData.level)
 		{
-			data.costs[0] = (playerLevelStatList[playerData.level].cost);
+			data.costs[0] = (playerLevelStatList[playerData.level-1].cost);
 			data.maxUpgrade = playerLevelStatList.Count - playerData.level;
 			// Looks ahead at most 50 levels. costs[1] adds up the next 10 levels and costs[2] up
 			// to 50, both cut short at the table end.
@@ -1291,10 +1292,10 @@ public class GameManager : MonoBehaviour
 				{
 					if(i < playerData.level + 10)
 					{
-						data.costs[1] += playerLevelStatList[i].cost;
+						data.costs[1] += playerLevelStatList[i-1].cost;
 					}
 
-					data.costs[2] += playerLevelStatList[i].cost;
+					data.costs[2] += playerLevelStatList[i-1].cost;
 				}else{
 					break;
 				}
@@ -3180,7 +3181,7 @@ Log("GameManager.SavePlayerData   "+plus);
 			break;
 		}
 
-		UIManager.Instance.OpenMessage(GetText("rewarded")+"\n"+GetRewardMessage(data), MessagePopupType.MESSAGE);
+		UIManager.Instance.OpenMessage(GetText("rewarded")+"\n"+GetRewardMessage(data), MessagePopupType.MESSAGE, null);
 		SavePlayerData();
 	}
 	
@@ -3329,7 +3330,7 @@ Log("GameManager.SavePlayerData   "+plus);
 				
 				string str = string.Format(GetText("rewarded_purchases"), GetText(waitSKU[i] == veniceNormalData.id ? "venice_normal_name" : "venice_special_name"));
 
-				UIManager.Instance.OpenMessage(str, MessagePopupType.MESSAGE);
+				UIManager.Instance.OpenMessage(str, MessagePopupType.MESSAGE, null);
 			}
 			waitSKU.Clear();
         }
@@ -3342,7 +3343,7 @@ Log("GameManager.SavePlayerData   "+plus);
 				
 				string str = string.Format(GetText("rewarded_purchases"), waitShopItem[i].name);
 
-				UIManager.Instance.OpenMessage(str, MessagePopupType.MESSAGE);
+				UIManager.Instance.OpenMessage(str, MessagePopupType.MESSAGE, null);
 			}
 			waitShopItem.Clear();
         }
@@ -4402,6 +4403,9 @@ Log("GameManager.SavePlayerData   "+plus);
 			break;
             case RewardType.CREW:
                 ChargeCard(data.rewardValue, (int)data.amount);
+                break;
+            case RewardType.AUTO_SCROLL:
+                ChargeAutoScroll((int)data.amount);
                 break;
         }
     }

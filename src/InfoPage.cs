@@ -242,7 +242,7 @@ public class InfoPage : MainPage
 		{
 			return;
 		}
-		if (this.levelupCostData.maxUpgrade > 1)
+		if (this.levelupCostData.maxUpgrade >= 1)
 		{
 			this.Levelup(1);
 		}

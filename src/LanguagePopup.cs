@@ -49,7 +49,7 @@ public class LanguagePopup : Popup
         Close();
 
         // On the title screen the title animation is triggered again after applying.
-        if (GameManager.Instance.loadState == LoadState.YOUNG && UIManager.Instance.title != null)
+        if (GameManager.Instance.loadState == LoadState.INIT && UIManager.Instance.title != null)
         {
             UIManager.Instance.title.TrigerAni();
         }

@@ -96,6 +96,8 @@ public class OptionPopup : Popup
         this.btnCreditLabel.text = GameManager.Instance.GetText("confirm");
         this.btnRateLabel.text = GameManager.Instance.GetText("confirm");
         this.btnCouponLabel.text = GameManager.Instance.GetText("confirm");
+        this.restoreLabel.text = GameManager.Instance.GetText("load_server_data");
+        this.btnRestoreLabel.text = GameManager.Instance.GetText("restore");
 
         // The version string is fixed in code and has to be changed by hand on each release.
         this.versionContentLabel.text = "1.1.22";
@@ -117,7 +119,12 @@ public class OptionPopup : Popup
 
     public void OnRestore()
     {
-
+        UIManager.Instance.OpenMessage(GameManager.Instance.GetText("load_server_data_message"), MessagePopupType.CONFIRM, delegate(bool isConfirm) {
+            if (isConfirm)
+            {
+                GameManager.Instance.ForceLoadPlayerData();
+            }
+        });
     }
 
     public void OnBGM()

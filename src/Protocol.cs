@@ -72,7 +72,7 @@ public class Protocol
 
 	string ServerUrl {
 		get {
-			return "http://game-server.example/";
+			return System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-server.example/";
 		}
 	}
 

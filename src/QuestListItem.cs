@@ -98,7 +98,7 @@ public class QuestListItem : MonoBehaviour
 			gaugeSprite.fillAmount = (float)data.currentSteps / (float)data.totalSteps;
 			gaugeNumLabel.text = data.currentSteps + " / " + data.totalSteps;
 		} else {
-			if (data.state == QuestState.COMPLETE) {
+			if (data.state == GPAchievementState.STATE_UNLOCKED) {
 				gaugeSprite.fillAmount = 1f;
 				gaugeNumLabel.text = "1 / 1";
 			} else {
@@ -107,7 +107,7 @@ public class QuestListItem : MonoBehaviour
 			}
 		}
 
-		if (data.state == QuestState.COMPLETE) {
+		if (data.state == GPAchievementState.STATE_UNLOCKED) {
 			btnSprite.spriteName = "battle_button08";
 			newObj.SetActive (true);
 		} else {
@@ -143,7 +143,7 @@ public class QuestListItem : MonoBehaviour
 	public void ClickReward ()
 	{
 		// Only a COMPLETE quest can be claimed; other taps do nothing.
-		if (thisData.state == QuestState.COMPLETE) {
+		if (thisData.state == GPAchievementState.STATE_UNLOCKED) {
 			GameManager.Instance.RewardQuest (thisData);
 			// popup message
 			string rewardStr = string.Empty;

@@ -72,7 +72,7 @@ public class QuestPopup : Popup
         bool isDailyNew = false;
         for (int i = 0; i < dailyDatas.Count; i++)
         {
-            if (dailyDatas[i].state == QuestState.COMPLETE)
+            if (dailyDatas[i].state == GPAchievementState.STATE_UNLOCKED)
             {
                 isDailyNew = true;
                 break;
@@ -82,7 +82,7 @@ public class QuestPopup : Popup
         bool isContinueNew = false;
         for (int i = 0; i < continueDatas.Count; i++)
         {
-            if (continueDatas[i].state == QuestState.COMPLETE)
+            if (continueDatas[i].state == GPAchievementState.STATE_UNLOCKED)
             {
                 isContinueNew = true;
                 break;

@@ -23,7 +23,7 @@ public class RecallRewardPopup : Popup
 
     public void OnConfirm()
     {
-
+        Close();
     }
 
     public void SetData(int stage)

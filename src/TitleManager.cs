@@ -28,6 +28,7 @@ public class TitleManager : MonoBehaviour
 
 	public void StartBattle()
 	{
+		DoStartBattle();
 	}
 	
 	private void DoStartBattle()

@@ -135,6 +135,9 @@ public class UIManager : MonoBehaviour {
 			}
 			GameObject tempObj = Instantiate(loadingObj) as GameObject;
 			tempObj.name = "Loading";
+			tempObj.transform.parent = transform;
+			tempObj.transform.localScale = Vector3.one;
+			tempObj.transform.localPosition = Vector3.zero;
 			currentLoading = tempObj.GetComponent<Loading>();
 		}
 		currentLoading.SetLoading(type);

@@ -28,6 +28,13 @@ public enum QuestType
     PARTY
 }
 
+public enum CrewBuffType
+{
+    ATK = 1,
+    CRI = 2,
+    GOLD = 3
+}
+
 public enum GameTimeBuffType 
 { 
     NONE, 
