@@ -101,12 +101,7 @@ public class UICenterOnChild : MonoBehaviour
 		if (view != null)
 		{
 			// The target's point in the view's space, minus the clip centre, is how far to scroll.
-			Vector3 p = Vector3.zero;
-			for (Transform t = target; t != null && t != view.transform; t = t.parent)
-			{
-				Vector3 s = t.localScale;
-				p = new Vector3(p.x * s.x, p.y * s.y, p.z * s.z) + t.localPosition;
-			}
+			Vector3 p = view.transform.InverseTransformPoint(target.position);
 			Vector2 clip = view.panel.clipOffset;
 			view.MoveRelative(new Vector3(p.x - clip.x, p.y - clip.y, 0f));
 		}

@@ -42,6 +42,7 @@ namespace UnityEngine
 			RunCoroutines(c => c.wait is WaitForFixedUpdate, false);
 			ForEach("Update");
 			RunInvokes();
+			WWW.WaitForRequests();
 			RunCoroutines(Ready, true);
 			try { TweenUpdate?.Invoke(); } catch (Exception e) { Report(e); }
 			ForEach("LateUpdate");

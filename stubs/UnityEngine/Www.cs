@@ -15,10 +15,19 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	// The request runs on a background task; a coroutine yielding it resumes once isDone.
+	// The request runs on a background task; a coroutine yielding it resumes once isDone. Each frame
+	// waits for the requests in flight, so an answer never depends on how fast frames run.
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly List<Task> inFlight = new List<Task>();
+
+		internal static void WaitForRequests()
+		{
+			Task[] tasks;
+			lock (inFlight) { tasks = inFlight.ToArray(); inFlight.Clear(); }
+			Task.WaitAll(tasks, TimeSpan.FromSeconds(30));
+		}
 		volatile bool done;
 		byte[] data;
 		string mError;
@@ -42,7 +51,7 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			Task.Run(async () =>
+			Task request = Task.Run(async () =>
 			{
 				try
 				{
@@ -55,6 +64,7 @@ namespace UnityEngine
 				catch (Exception e) { mError = e.Message; }
 				done = true;
 			});
+			lock (inFlight) inFlight.Add(request);
 		}
 
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
