@@ -140,6 +140,7 @@ namespace DG.Tweening
 				{
 					// As DOTween's safe mode: a failing tween is killed and reported, the others go on.
 					t.Kill();
+					Engine.Exceptions.Add(e);
 					Debug.LogWarning("DOTween: a tween failed and was killed: " + e);
 				}
 			}

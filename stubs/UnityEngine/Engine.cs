@@ -366,6 +366,9 @@ namespace UnityEngine
 				if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
 				c.wait = y;
 				if (y is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
+				// Waiters resume in the order they yielded, as Unity's queues do.
+				coroutines.Remove(c);
+				coroutines.Add(c);
 				return;
 			}
 		}
