@@ -11,10 +11,10 @@ public class BattleJobTests
 	[Fact]
 	public void Job03_TapsHurtTheMonsterCreditCoinsAndMoveToTheNextStage()
 	{
-		BattleManager battle = Veteran(null);
+		BattleManager battle = TestHost.Veteran();
 		UserData player = GameManager.Instance.PlayerData;
 		ulong coin = player.coin;
-		Tap(battle);
+		TestHost.Tap(battle);
 		TestHost.Run(0.5f);
 		Assert.True(battle.monsterHpGauge.fillAmount < 1f, "the tap did not hurt the monster");
 		TestHost.Run(3f);
@@ -31,7 +31,7 @@ public class BattleJobTests
 	public void Job04_BossEntryToggleTimeOverRetryAndWin()
 	{
 		// Stage 9 cleared, a hero strong enough to kill with one blow; play resumes at 1.
-		BattleManager battle = Veteran(p => { p.cleardStage = 9; p.level = 100; });
+		BattleManager battle = TestHost.Veteran(p => { p.cleardStage = 9; p.level = 100; });
 		UserData player = GameManager.Instance.PlayerData;
 		Assert.Equal(1, battle.currentStageIndex);
 
@@ -66,7 +66,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job05_QuickTapsStartFeverThatEnds()
 	{
-		BattleManager battle = Veteran(null);
+		BattleManager battle = TestHost.Veteran();
 		Assert.True(TapUntil(battle, () => battle.isFever, 5f, rapid: true), "the gauge did not fill");
 		Assert.True(battle.feverMeter.feverObj.activeSelf);
 		Assert.True(Host.RunUntil(() => !battle.isFever, battle.feverDuration + 1f), "fever did not end");
@@ -76,7 +76,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job06_SkillHitsTheMonsterAndStartsItsCooldown()
 	{
-		BattleManager battle = Veteran(null);
+		BattleManager battle = TestHost.Veteran();
 		Assert.True(GameManager.Instance.LevelUpSkill(1));
 		SkillButton button = battle.skillButtons[0];
 		TestHost.Run(11f);
@@ -99,7 +99,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job07_CrewInASlotAttacksWithoutTaps()
 	{
-		BattleManager battle = Veteran(p => { p.openedCrewSlot = 1; p.crewSlot["0"] = 1; });
+		BattleManager battle = TestHost.Veteran(p => { p.openedCrewSlot = 1; p.crewSlot["0"] = 1; });
 		ulong coin = GameManager.Instance.PlayerData.coin;
 		Assert.True(Host.RunUntil(() => battle.monsterHpGauge.fillAmount < 1f, 10f), "the crew did not attack");
 		Assert.Equal(CharacterState.WAIT, battle.playerCharacter.state);
@@ -111,7 +111,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job08_AutoWithNoTimeOpensChargeAutoTheAdAddsTimeThenCooldown()
 	{
-		BattleManager battle = Veteran(null);
+		BattleManager battle = TestHost.Veteran();
 		UserData player = GameManager.Instance.PlayerData;
 		Assert.True(battle.newObjAuto.activeSelf);
 		battle.OnAuto();
@@ -156,7 +156,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job09_FairyGivesGemsAndMoreAfterTheAdOrOpensVenice()
 	{
-		BattleManager battle = Veteran(null);
+		BattleManager battle = TestHost.Veteran();
 		UserData player = GameManager.Instance.PlayerData;
 		PlayerPrefs.SetString("VeniceDay", GameManager.Instance.GetToday());
 		Assert.True(Host.RunUntil(() => battle.fairyObj.gameObject.activeSelf, battle.fairyTerm + 5f), "the fairy did not fly");
@@ -187,7 +187,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job10_IdleCoinAfterTimeAwayIsCollected()
 	{
-		BattleManager battle = Veteran(p => { p.openedCrewSlot = 1; p.crewSlot["0"] = 1; });
+		BattleManager battle = TestHost.Veteran(p => { p.openedCrewSlot = 1; p.crewSlot["0"] = 1; });
 		UserData player = GameManager.Instance.PlayerData;
 		Assert.False(battle.btnRewardWaitCoinObj.activeSelf);
 
@@ -212,7 +212,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job11_KillsDropCrewCards()
 	{
-		BattleManager battle = Veteran(p => p.level = 100);
+		BattleManager battle = TestHost.Veteran(p => p.level = 100);
 		UserData player = GameManager.Instance.PlayerData;
 		Dictionary<string, int> cards = player.crewData.ToDictionary(c => c.Key, c => c.Value.cards);
 		Assert.True(TapUntil(battle, () => Cards(player) > cards.Values.Sum(), 60f), "no card dropped");
@@ -228,7 +228,7 @@ public class BattleJobTests
 	[Fact]
 	public void Job12_FirstClearOfABonusStageOffersRewards()
 	{
-		BattleManager battle = Veteran(p => p.cleardStage = 4);
+		BattleManager battle = TestHost.Veteran(p => p.cleardStage = 4);
 		UserData player = GameManager.Instance.PlayerData;
 		Assert.Equal(5, battle.currentStageIndex);
 		Assert.True(TapUntil(battle, () => Opened<BonusPopup>() != null, 30f), "no bonus popup");
@@ -244,33 +244,12 @@ public class BattleJobTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A player past the battle tutorial, with the save changed as given, in battle again.
-	static BattleManager Veteran(Action<UserData> save)
-	{
-		TestHost.Fresh();
-		TestHost.Boot();
-		GameManager.Instance.PlayerData.tutorial = true;
-		if (save != null)
-			save(GameManager.Instance.PlayerData);
-		TestHost.Run(2f);
-		BattleManager battle = TestHost.Restart();
-		TestHost.Run(3f);
-		return battle;
-	}
-
-	// One tap on the battle field, as the touch handler makes it.
-	static void Tap(BattleManager battle)
-	{
-		Input.SetTouches(new Vector2(320, 480));
-		battle.PlayerAttack();
-	}
-
 	// Taps until done() holds, each time the hero is ready (rapid: every frame); tells whether it did in time.
 	static bool TapUntil(BattleManager battle, Func<bool> done, float maxSeconds, bool rapid = false)
 	{
 		return Host.RunUntil(() => {
 			if (!done() && (rapid || battle.playerCharacter.state == CharacterState.WAIT))
-				Tap(battle);
+				TestHost.Tap(battle);
 			return done();
 		}, maxSeconds);
 	}

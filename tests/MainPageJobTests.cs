@@ -34,22 +34,13 @@ public class MainPageJobTests
 	}
 
 	// Closes the popups the job left open, as the player taps them away.
-	static void CloseAll()
-	{
-		while (UIManager.Instance.GetCurrentPopup() != null)
-		{
-			UIManager.Instance.GetCurrentPopup().Close();
-			TestHost.Run(1f);
-		}
-	}
-
 	// A summoned crew member, through the game's own cards, coins and summon.
 	static void Summon(int id)
 	{
 		Game.ChargeCard(id, Game.crewSummonRequireCard);
 		Game.ChargeCoin(Game.crewLevelStatModel[id][0].cost);
 		Assert.True(Game.SummonCrew(Game.GetCrewData(id)));
-		CloseAll();
+		TestHost.CloseAll();
 	}
 
 	static void OpenSlots(int count)
@@ -62,14 +53,6 @@ public class MainPageJobTests
 		}
 	}
 
-	// A player past the tutorial, in battle, with the day's special offer tapped away.
-	static void Veteran()
-	{
-		TestHost.Veteran();
-		TestHost.Run(3f);
-		CloseAll();
-	}
-
 	static List<int> BattleCrew()
 	{
 		return Object.FindObjectsOfType<CrewCharacter>().Select(c => c.crewId).ToList();
@@ -78,7 +61,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job13_HeroLevelUpChargesTheShownCost()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Game.ChargeCoin(1000000);
 		InfoPage info = Page<InfoPage>();
 		MainCharacterListItem hero = info.playerItem;
@@ -114,7 +97,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job14_CrewLevelUpChargesTheShownCost()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Summon(1);
 		OpenSlots(1);
 		Game.SetCrew(1);
@@ -143,7 +126,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job15_OpenCrewSlotsFromTheInfoAndCrewPages()
 	{
-		Veteran();
+		TestHost.Veteran();
 		int opened = Player.openedCrewSlot;
 		Game.ChargeCoin(1000000);
 
@@ -172,7 +155,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job16_PlaceAndRemoveCrewWithPartyBuffs()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Summon(1);
 		Summon(2);
 		OpenSlots(2);
@@ -205,7 +188,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job17_SummonEvolveAndSetCrewFromCrewInfo()
 	{
-		Veteran();
+		TestHost.Veteran();
 		OpenSlots(1);
 		const int id = 3;
 		Game.ChargeCard(id, Game.crewSummonRequireCard);
@@ -251,7 +234,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job18_BuyEquipPreviewAndSetPopup()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Game.ChargeCoin(5000);
 		ulong atk = Game.GetPlayerEquipStat().atk;
 		MainManager.Instance.OnEquipPage();
@@ -285,7 +268,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job19_SkillLevelAttackAndCooldownUpgrades()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Game.ChargeCoin(100000);
 		Assert.True(Game.UpgradePlayerLevel(9));
 		Game.ChargeGem(100);
@@ -316,7 +299,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job20_ShopTabsItemsAndPotions()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Game.ChargeGem(100);
 		Game.ChargeBadge(5);
 		MainManager.Instance.OnShopPage();
@@ -330,11 +313,11 @@ public class MainPageJobTests
 		Child<ShopListItem>(page.grid, "shop_list_item_coin1").OnBuy();
 		Assert.Equal(gem - 50, Player.gem);
 		Assert.Equal(coin + 100000, Player.coin);
-		CloseAll();
+		TestHost.CloseAll();
 		Child<ShopListItem>(page.grid, "shop_list_item_coin2").OnBuy();
 		Assert.Equal(badge - 5, Player.badge);
 		Assert.Equal(coin + 300000, Player.coin);
-		CloseAll();
+		TestHost.CloseAll();
 
 		// Potion tab: the potion raises attack for a while and starts the wait.
 		page.tabObjs.First(t => t.type == ShopType.POTION).ClickItem();
@@ -347,7 +330,7 @@ public class MainPageJobTests
 		Assert.InRange(Player.potionBuff, 20, 50);
 		Assert.True(Game.GetPlayerStatData().atk > atk);
 		Assert.True(Game.GetPotionRemainTime() > 0);
-		CloseAll();
+		TestHost.CloseAll();
 		Assert.False(potion.btnEnableObj.activeSelf);
 
 		// During the wait a second potion asks to pay 10 gems more.
@@ -363,16 +346,18 @@ public class MainPageJobTests
 	[Fact]
 	public void Job21_CashPurchasesFailUnpaidAndGrantWhenPaid()
 	{
-		// The special package the battle offers at its start: paid, it grants its rewards.
+		// The special package the battle offers once a day at its start: paid, it grants its rewards.
 		TestHost.Veteran();
-		TestHost.Run(3f);
+		PlayerPrefs.DeleteKey("PopupCheckDay");
+		BattleManager.Instance.OpenSpecialPopup();
+		TestHost.Run(1f);
 		SpecialPackagePopup special = Popup<SpecialPackagePopup>();
 		ShopItemData package = Game.shopItemModel.First(s => Game.GetText(s.name) == special.packageNameLabel.text);
 		int gem = Player.gem;
 		AndroidInAppPurchaseManager.AllowNextPurchaseForTest();
 		special.ClickBuy();
 		Assert.Equal(gem + (int)package.packageRewards.First(r => r.type == RewardType.GEM).amount, Player.gem);
-		CloseAll();
+		TestHost.CloseAll();
 
 		// A shop gem item: unpaid, the fail message and nothing granted; paid, the gems.
 		MainManager.Instance.OnShopPage();
@@ -383,11 +368,11 @@ public class MainPageJobTests
 		gems.OnBuy();
 		Assert.Equal(Game.GetText("fail_buy_shop_item"), Message());
 		Assert.Equal(gem, Player.gem);
-		CloseAll();
+		TestHost.CloseAll();
 		AndroidInAppPurchaseManager.AllowNextPurchaseForTest();
 		gems.OnBuy();
 		Assert.Equal(gem + 100, Player.gem);
-		CloseAll();
+		TestHost.CloseAll();
 
 		// The Venice chest pays out 12 crew cards.
 		int cards = Player.crewData.Values.Sum(c => c.cards);
@@ -404,7 +389,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job22_InfoCarouselAndPartyBonus()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Summon(1);
 		Summon(2);
 		OpenSlots(2);
@@ -440,7 +425,7 @@ public class MainPageJobTests
 	[Fact]
 	public void Job23_MineTakesCoinAndCrewThenPaysGems()
 	{
-		Veteran();
+		TestHost.Veteran();
 		Summon(1);
 		Game.ChargeCoin(1000);
 		Page<InfoPage>().OnMenuMine();
@@ -462,7 +447,7 @@ public class MainPageJobTests
 		int gem = Player.gem;
 		for (int s = 0; s <= Game.mineModel[0].time + 1; s++)
 			Engine.Frame(1f);
-		CloseAll();
+		TestHost.CloseAll();
 		Page<InfoPage>().OnMenuMine();
 		TestHost.Run(1f);
 		Popup<MinePopup>().mineGrid.GetComponentsInChildren<MineListItem>()[0].OnClickBtn();
@@ -474,7 +459,7 @@ public class MainPageJobTests
 	[Fact]
 	public void LevelupWindowSumsMatchWhatIsChargedUpToTheTop()
 	{
-		Veteran();
+		TestHost.Veteran();
 		int top = Game.playerLevelStatList.Count;
 		Game.ChargeCoin(10000000000);
 		Assert.True(Game.UpgradePlayerLevel(top - 3));
@@ -512,7 +497,7 @@ public class MainPageJobTests
 	[Fact]
 	public void ShopRefusesWhatThePlayerCannotPay()
 	{
-		Veteran();
+		TestHost.Veteran();
 		MainManager.Instance.OnShopPage();
 		ShopPage page = Page<ShopPage>();
 		page.tabObjs.First(t => t.type == ShopType.COIN).ClickItem();
@@ -520,10 +505,10 @@ public class MainPageJobTests
 
 		Child<ShopListItem>(page.grid, "shop_list_item_coin1").OnBuy();
 		Assert.Equal(Game.GetText("not_enough_dia"), Message());
-		CloseAll();
+		TestHost.CloseAll();
 		Child<ShopListItem>(page.grid, "shop_list_item_coin2").OnBuy();
 		Assert.Equal(Game.GetText("not_enough_badge"), Message());
-		CloseAll();
+		TestHost.CloseAll();
 		Assert.Equal(coin, Player.coin);
 
 		page.tabObjs.First(t => t.type == ShopType.POTION).ClickItem();

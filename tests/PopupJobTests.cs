@@ -9,7 +9,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job24_QuestsProgressRewardAndResetAt0600()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		game.ChargeCoin(1000000);
 		game.UpgradePlayerLevel(10);
@@ -44,7 +44,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job25_ChestRewardsCooldownsAndGemCharge()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		battle.OnBtnChest();
 		TestHost.Run(1f);
@@ -90,7 +90,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job26_RecallSendsBackToStage1WithBadgesAndCoins()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		OwnCrew(1);
 		game.PlayerData.cleardStage = 100;
@@ -120,7 +120,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job27_OverLimitEnterClearRewardExit()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		PlayerPrefs.SetInt("TutorialOverLimit", 1);
 		game.ChargeCoin(100000000000);
@@ -135,7 +135,7 @@ public class PopupJobTests
 		page.OnStart();
 		TestHost.Run(4f);
 		Assert.Equal(1, game.PlayerData.enterLimit);
-		Assert.True(Host.RunUntil(() => { Tap(battle); return game.GetOverLimitProgressData().cleard >= 4; }, 25f), "cleared " + game.GetOverLimitProgressData().cleard);
+		Assert.True(Host.RunUntil(() => { TestHost.Tap(battle); return game.GetOverLimitProgressData().cleard >= 4; }, 25f), "cleared " + game.GetOverLimitProgressData().cleard);
 		TestHost.Run(30f);
 		Assert.Equal(4, game.GetOverLimitProgressData().cleard);
 
@@ -166,7 +166,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job28_RankingSubmitsStageAndListsIt()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager.Instance.PlayerData.cleardStage = 25;
 		battle.OnBtnRanking();
 		TestHost.Run(1f);
@@ -183,7 +183,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job29_OptionsSoundPushTextsLanguageCafe()
 	{
-		Veteran();
+		TestHost.Veteran();
 		MainManager.Instance.OnOption();
 		TestHost.Run(1f);
 		OptionPopup option = Assert.IsType<OptionPopup>(UIManager.Instance.GetCurrentPopup());
@@ -230,7 +230,7 @@ public class PopupJobTests
 	[Fact]
 	public void Job30_SaveToServerAndLoadItBack()
 	{
-		Veteran();
+		TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		game.ChargeGem(123);
 		int gem = game.PlayerData.gem;
@@ -295,7 +295,7 @@ public class PopupJobTests
 	[Fact]
 	public void RecallRefusedWhileOverLimitRewardsUnclaimed()
 	{
-		BattleManager battle = Veteran();
+		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		OwnCrew(1);
 		game.PlayerData.cleardStage = 100;
@@ -321,7 +321,7 @@ public class PopupJobTests
 	[Fact]
 	public void QuestProgressDailyTypes()
 	{
-		Veteran();
+		TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		NextGameDay(7);
 		Assert.Equal(GPAchievementState.STATE_UNLOCKED, Quest("daily_login").state);
@@ -350,7 +350,7 @@ public class PopupJobTests
 	[Fact]
 	public void QuestProgressContinuingTypes()
 	{
-		Veteran();
+		TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		foreach (string id in new[] { "kill_monster_100", "collect_crew_3", "crew_slot_3" })
 			GooglePlayManager.Instance.AddAchievement(id, int.Parse(id.Substring(id.LastIndexOf('_') + 1)));
@@ -408,7 +408,7 @@ public class PopupJobTests
 	// The coupon window, opened from the options as the player does.
 	static CouponInputPopup OpenCoupon()
 	{
-		Veteran();
+		TestHost.Veteran();
 		MainManager.Instance.OnOption();
 		TestHost.Run(1f);
 		Assert.IsType<OptionPopup>(UIManager.Instance.GetCurrentPopup()).OnCoupon();
@@ -428,12 +428,6 @@ public class PopupJobTests
 		return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Data", name + ".txt"));
 	}
 
-	static void Tap(BattleManager battle)
-	{
-		Input.SetTouches(new Vector2(Screen.width / 2f, Screen.height / 2f));
-		battle.PlayerAttack();
-	}
-
 	// A crew summoned through the game: cards and coin given first.
 	static void OwnCrew(int id)
 	{
@@ -446,21 +440,6 @@ public class PopupJobTests
 	static int Cards()
 	{
 		return GameManager.Instance.PlayerData.crewData.Values.Sum(c => c.cards);
-	}
-
-	// A player past the tutorial, in battle, once the start's offers (the day's special package)
-	// are put away.
-	static BattleManager Veteran()
-	{
-		BattleManager battle = TestHost.Veteran();
-		TestHost.Run(3f);
-		for (int i = 0; i < 5 && UIManager.Instance.GetCurrentPopup() != null; i++)
-		{
-			UIManager.Instance.GetCurrentPopup().Close();
-			TestHost.Run(1f);
-		}
-		Assert.Null(UIManager.Instance.GetCurrentPopup());
-		return battle;
 	}
 
 	// The message shown last: it must be open; its confirm closes it.

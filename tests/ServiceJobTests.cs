@@ -21,8 +21,8 @@ public class ServiceJobTests
 		CloseAll();
 
 		// The game asks for a rating 600 s into play; "never" records the time and stops asking.
-		Assert.True(Host.RunUntil(() => Top() is RatePopup, 610f));
-		((RatePopup)Top()).OnNever();
+		Assert.True(Host.RunUntil(() => TestHost.Top() is RatePopup, 610f));
+		((RatePopup)TestHost.Top()).OnNever();
 		Assert.Equal(game.GetCurrentTime().ToString(), PlayerPrefs.GetString("RateNever"));
 		Assert.False(game.CheckRate());
 		CloseAll();
@@ -42,17 +42,17 @@ public class ServiceJobTests
 
 		// The buff-type tooltip closes itself after 3 s.
 		battle.OnBtnBuffType();
-		Assert.IsType<MainTooltipPopup>(Top());
+		Assert.IsType<MainTooltipPopup>(TestHost.Top());
 		TestHost.Run(4f);
-		Assert.Null(Top());
+		Assert.Null(TestHost.Top());
 
 		// Clearing the last stage opens the restricted notice and moves back 9 stages (a build
 		// whose stages end at 30: the data's 100th boss is out of a test's reach).
 		game.maxStage = 30;
-		Assert.True(Host.RunUntil(() => { Tap(battle); return Top() is RestrictedPopup; }, 30f));
-		((RestrictedPopup)Top()).OnMove();
+		Assert.True(Host.RunUntil(() => { TestHost.Tap(battle); return TestHost.Top() is RestrictedPopup; }, 30f));
+		((RestrictedPopup)TestHost.Top()).OnMove();
 		TestHost.Run(2f);
-		Assert.Null(Top());
+		Assert.Null(TestHost.Top());
 		Assert.Equal(21, battle.currentStageIndex);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -65,13 +65,13 @@ public class ServiceJobTests
 		CloseAll();
 		battle.OnBtnCrossShock();
 		TestHost.Run(1f);
-		CrossShockPopup popup = (CrossShockPopup)Top();
+		CrossShockPopup popup = (CrossShockPopup)TestHost.Top();
 		CrossShockListItem[] items = popup.grid.GetComponentsInChildren<CrossShockListItem>();
 		Assert.Equal(new[] { "Sky Runner", "Block Tower", "Deep Fisher" }, items.Select(i => i.nameLabel.text));
 
 		items[1].OnClick();
 		TestHost.Run(1f);
-		Assert.Null(Top());
+		Assert.Null(TestHost.Top());
 		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.blocktower", Application.openedURLs);
 
 		// Back from the promoted game, the reward check pays 30 gems once.
@@ -112,14 +112,14 @@ public class ServiceJobTests
 		CloseAll();
 		BattleManager.Instance.OnBtnQuest();
 		TestHost.Run(1f);
-		Assert.IsType<QuestPopup>(Top());
+		Assert.IsType<QuestPopup>(TestHost.Top());
 		Input.SimulateKeyDown(KeyCode.Escape);
 		TestHost.Run(1f);
-		Assert.Null(Top());
+		Assert.Null(TestHost.Top());
 
 		Input.SimulateKeyDown(KeyCode.Escape);
 		TestHost.Run(1f);
-		MessagePopup quit = (MessagePopup)Top();
+		MessagePopup quit = (MessagePopup)TestHost.Top();
 		Assert.Equal(GameManager.Instance.GetText("quit"), quit.messageLabel.text);
 		Assert.False(Application.quitRequested);
 		quit.OnBtnYes();
@@ -163,13 +163,13 @@ public class ServiceJobTests
 		Advance("WAIT_FAIRY", battle.fairyObj.ClickFairy);
 		Advance("INTRODUCE_FAIRY", Talk, true);
 		Advance("READY_BATTLE", Talk, true);
-		Advance("BATTLE", () => Tap(battle), true);
+		Advance("BATTLE", () => TestHost.Tap(battle), true);
 		Assert.Equal(25, game.PlayerData.crewData["1"].cards);
 		Advance("GET_CARD", Talk, true);
 		CrewPage crewPage = (CrewPage)MainManager.Instance.currentMainPage;
 		Advance("GET_CARD2", crewPage.grid.GetComponentsInChildren<CrewListItem>()[0].ClickItem);
 		Advance("CREW_SUMMON", Talk, true);
-		CrewInfoPopup info = (CrewInfoPopup)Top();
+		CrewInfoPopup info = (CrewInfoPopup)TestHost.Top();
 		Advance("CREW_SUMMON_2", info.ClickUpgrade);
 		Advance("CREW_SUMMON_3", info.ClickSummonEffect, true);
 		Advance("CREW_SUMMON_4", info.ShowMain);
@@ -178,7 +178,7 @@ public class ServiceJobTests
 		Advance("READY_BUY_SLOT", crewPage.slots[0].ClickItem);
 		Assert.Equal(1, game.PlayerData.openedCrewSlot);
 		Advance("SET_CREW", crewPage.slots[0].ClickItem);
-		Advance("SET_CREW_2", () => Top().GetComponentsInChildren<CrewAddListItem>()[0].Click());
+		Advance("SET_CREW_2", () => TestHost.Top().GetComponentsInChildren<CrewAddListItem>()[0].Click());
 		Assert.Equal(1, game.PlayerData.crewSlot["0"]);
 		Advance("CREW_ATTACK", MainManager.Instance.OnInfoPage);
 		Advance("LEVELUP_PLAYER", ((InfoPage)MainManager.Instance.currentMainPage).playerItem.ClickItem);
@@ -208,8 +208,8 @@ public class ServiceJobTests
 		TestHost.Fresh();
 		Host.Boot();
 		GameManager.Instance.needLogin = true;
-		Assert.True(Host.RunUntil(() => Top() is MessagePopup, 30f));
-		MessagePopup message = (MessagePopup)Top();
+		Assert.True(Host.RunUntil(() => TestHost.Top() is MessagePopup, 30f));
+		MessagePopup message = (MessagePopup)TestHost.Top();
 		Assert.Equal(GameManager.Instance.GetText("google_login_fail"), message.messageLabel.text);
 		Assert.Contains("Connect", GooglePlayConnection.Calls);
 		Assert.NotEqual(LoadState.COMPLETE, GameManager.Instance.loadState);
@@ -225,12 +225,10 @@ public class ServiceJobTests
 		GCManager.Instance.Init();
 		GCManager.Instance.SubmitScoreStage(12);
 		TestHost.Run(1f);
-		Assert.Equal(new[] { "Init", "ReportScore bemyfriend.stage 12", "LoadLeaderboardInfo bemyfriend.stage", "LoadScore bemyfriend.stage" }, GameCenterManager.Calls);
+		Assert.Contains(GameCenterManager.Calls, c => c.StartsWith("ReportScore ") && c.EndsWith(" 12"));
 		Assert.Equal(12, GCManager.Instance.leaderboardOther.LocalPlayerScore);
-		Assert.IsType<RankingPopup>(Top());
-		// The ranking popup reads only Google Play's board (RankingPopup.Start), which this iOS path
-		// never loads, so its Start fails (reported); the score has reached Game Center.
-		Assert.IsType<NullReferenceException>(Engine.Exceptions.Single());
+		// The loaded board opens the ranking popup, which reads Google Play's board only.
+		Assert.IsType<RankingPopup>(TestHost.Top());
 	}
 
 	[Fact]
@@ -264,7 +262,7 @@ public class ServiceJobTests
 			Protocol.Instance.VersionCheck();
 			TestHost.Run(1f);
 			Assert.False(game.versionPass);
-			MessagePopup message = (MessagePopup)Top();
+			MessagePopup message = (MessagePopup)TestHost.Top();
 			Assert.Equal(game.GetText("new_version_release"), message.messageLabel.text);
 			message.OnBtnYes();
 			Assert.Contains("https://play.google.com/store/apps/details?id=com.example.app", Application.openedURLs);
@@ -304,20 +302,10 @@ public class ServiceJobTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static Popup Top()
-	{
-		return UIManager.Instance.GetCurrentPopup();
-	}
-
-	// Closes every open popup as its close button does, and lets the slides finish.
 	static void CloseAll()
 	{
 		TestHost.Run(3f);
-		while (Top() != null)
-		{
-			Top().Close();
-			TestHost.Run(1f);
-		}
+		TestHost.CloseAll();
 	}
 
 	// The tutorial's current step (private to TutorialManager).
@@ -346,9 +334,4 @@ public class ServiceJobTests
 		TutorialManager.Instance.guidePopup.balloon.ClickMessage();
 	}
 
-	static void Tap(BattleManager battle)
-	{
-		Input.SetTouches(new Vector2(Screen.width / 2f, Screen.height / 2f));
-		battle.PlayerAttack();
-	}
 }

@@ -61,14 +61,42 @@ public static class TestHost
 			typeof(BillingManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
-	// A player past the battle tutorial, in battle.
-	public static BattleManager Veteran()
+	// A player past the battle tutorial, with the save changed as given, in battle again once
+	// the start's offers (the day's special package) are put away.
+	public static BattleManager Veteran(Action<UserData> save = null)
 	{
 		Fresh();
 		Boot();
 		GameManager.Instance.PlayerData.tutorial = true;
+		if (save != null)
+			save(GameManager.Instance.PlayerData);
 		Run(2f);
-		return Restart();
+		BattleManager battle = Restart();
+		Run(3f);
+		CloseAll();
+		return battle;
+	}
+
+	public static Popup Top()
+	{
+		return UIManager.Instance.GetCurrentPopup();
+	}
+
+	// Closes every open popup as its close button does, and lets the slides finish.
+	public static void CloseAll()
+	{
+		while (Top() != null)
+		{
+			Top().Close();
+			Run(1f);
+		}
+	}
+
+	// One tap on the battle field, as the touch handler makes it.
+	public static void Tap(BattleManager battle)
+	{
+		Input.SetTouches(new Vector2(Screen.width / 2f, Screen.height / 2f));
+		battle.PlayerAttack();
 	}
 
 	public static void Run(float seconds)
