@@ -174,13 +174,16 @@ public class MainPageJobTests
 		Assert.Equal(new[] { 1, 2 }, new[] { Player.crewSlot["0"], Player.crewSlot["1"] });
 		Assert.Equal(new[] { 1, 2 }, BattleCrew().OrderBy(x => x));
 		Assert.Contains(Game.partyBuffs, b => b.id == 1);
+		Transform effects = BattleManager.Instance.stageManager.effectParent;
+		Assert.NotNull(effects.Find("magic"));
 
-		// A filled slot on the crew page takes it away again.
+		// A filled slot on the crew page takes it away again, with its skill animation.
 		MainManager.Instance.OnCrewPage();
 		Page<CrewPage>().slots[1].ClickItem();
 		TestHost.Run(1f);
 		Assert.Equal(0, Player.crewSlot["1"]);
 		Assert.Equal(new[] { 1 }, BattleCrew());
+		Assert.Null(effects.Find("magic"));
 		Assert.Empty(Game.partyBuffs);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -352,11 +355,15 @@ public class MainPageJobTests
 		BattleManager.Instance.OpenSpecialPopup();
 		TestHost.Run(1f);
 		SpecialPackagePopup special = Popup<SpecialPackagePopup>();
-		ShopItemData package = Game.shopItemModel.First(s => Game.GetText(s.name) == special.packageNameLabel.text);
+		// The offer shown is drawn at random; this one carries gems and auto time.
+		ShopItemData package = Game.shopItemModel.First(s => s.type == ShopType.SPECIAL && s.packageRewards.Any(r => r.type == RewardType.AUTO_SCROLL));
+		special.SetData(package);
 		int gem = Player.gem;
+		int auto = Player.autoScroll;
 		AndroidInAppPurchaseManager.AllowNextPurchaseForTest();
 		special.ClickBuy();
 		Assert.Equal(gem + (int)package.packageRewards.First(r => r.type == RewardType.GEM).amount, Player.gem);
+		Assert.Equal(auto + (int)package.packageRewards.First(r => r.type == RewardType.AUTO_SCROLL).amount, Player.autoScroll);
 		TestHost.CloseAll();
 
 		// A shop gem item: unpaid, the fail message and nothing granted; paid, the gems.

@@ -396,7 +396,7 @@ public class PopupJobTests
 	// A server time sync that lands at the given hour (no time buff before 12) of the next game day.
 	static void NextGameDay(int hour)
 	{
-		DateTime next = DateTime.Now.AddDays(DateTime.Now.Hour < 6 ? 0 : 1).Date.AddHours(hour);
+		DateTime next = Servers.StandInServer.Clock().Date.AddDays(1).AddHours(hour);
 		GameManager.Instance.SetCurrentTime(next.ToString("yyyy-MM-dd HH:mm:ss"));
 	}
 

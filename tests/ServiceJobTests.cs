@@ -133,7 +133,7 @@ public class ServiceJobTests
 		BattleManager battle = TestHost.Veteran();
 		GameManager game = GameManager.Instance;
 		// The server's time, handed on as Protocol hands on the api/time answer.
-		DateTime today = DateTime.Now.Date;
+		DateTime today = Servers.StandInServer.Clock().Date;
 		game.SetCurrentTime(today.AddHours(15).ToString("yyyy-MM-dd HH:mm:ss"));
 		Assert.Null(game.currentTimeBuff);
 		ulong atk = game.GetPlayerStatData().atk;

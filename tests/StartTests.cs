@@ -9,9 +9,14 @@ public class StartTests
 	public void Job01_StartReachesBattleAndASecondStartLoadsTheSave()
 	{
 		TestHost.Fresh();
-		BattleManager battle = TestHost.Boot();
-		Assert.Equal(LoadState.COMPLETE, GameManager.Instance.loadState);
+		Host.Boot();
+		Assert.True(Host.RunUntil(() => GameManager.Instance.loadState == LoadState.COMPLETE, 60f));
+		// The title's button starts the battle at once, ahead of the start's own delayed call.
+		UIManager.Instance.title.StartBattle();
+		Engine.Frame(Host.FrameTime);
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+		Assert.True(Host.RunUntil(Host.BattleRunning, 10f));
+		BattleManager battle = BattleManager.Instance;
 		Assert.Equal(1, battle.currentStageIndex);
 		Assert.NotNull(battle.currentMonsterInfo);
 		Assert.Contains("GET /api/version", Servers.StandInServer.Requests);
@@ -24,6 +29,11 @@ public class StartTests
 		ulong coin = GameManager.Instance.PlayerData.coin;
 		TestHost.Restart();
 		Assert.Equal(coin, GameManager.Instance.PlayerData.coin);
+		// The battle's start closes the loading screen, which stays under UIManager for reuse.
+		TestHost.Run(2.5f);
+		Transform loading = UIManager.Instance.transform.Find("Loading");
+		Assert.NotNull(loading);
+		Assert.False(loading.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 

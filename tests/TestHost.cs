@@ -27,6 +27,9 @@ public static class TestHost
 		}
 		Servers.StandInServer.Stop();
 		Servers.StandInServer.Start(port);
+		// The server's clock runs from 10:00 today: past the 06:00 reset, in no time-buff hour.
+		DateTime start = DateTime.Now, ten = DateTime.Today.AddHours(10);
+		Servers.StandInServer.Clock = () => ten + (DateTime.Now - start);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json"));
 		Engine.Reset();
 		NewProcess();

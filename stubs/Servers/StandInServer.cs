@@ -45,6 +45,7 @@ namespace Servers
 		public static HashSet<string> UsedCoupons = new HashSet<string>();                 // "CODE/id"
 		public static Dictionary<string, Coupon> Coupons;
 		public static List<PromotedGame> Games;
+		public static Func<DateTime> Clock = () => DateTime.Now;                          // what api/time answers
 
 		static HttpListener listener;
 		static readonly JsonSerializerOptions json = new JsonSerializerOptions {
@@ -126,7 +127,7 @@ namespace Servers
 				string version = Environment.GetEnvironmentVariable("GAME_VERSION") ?? "1.1.22";
 				ReplyJson(context, new { version = version });
 			} else if (path[1] == "time" && path.Length == 2) {
-				ReplyJson(context, new { time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) });
+				ReplyJson(context, new { time = Clock().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) });
 			} else if (path[1] == "user" && path.Length == 3 && path[2] == "save" && context.Request.HttpMethod == "POST") {
 				string id;
 				string data;
