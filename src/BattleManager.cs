@@ -1630,6 +1630,7 @@ public class BattleManager : MonoBehaviour {
         if (GameManager.Instance.CheckVeniceShop())
         {
             CheckVeniceBtnObj();
+            StartWaitFairy();
             return;
         }
         int gem = GetFairyGem();

@@ -625,7 +625,7 @@ public class GameManager : MonoBehaviour
 			playerData.crewData[data.id.ToString()].level += up;
 			
 			MainManager.Instance.currentMainPage.UpdatePage();
-			BattleManager.Instance.SetCrewStat(data.id, GetCrewStatData(data.id, playerData.crewData[data.id.ToString()].level));
+			BattleManager.Instance.SetCrewStat(data.id, GetCrewStatData(data.id));
 			UpdateQuest(QuestType.CREW_LEVELUP, up, 0);
 			UpdateQuest(QuestType.CREW_LEVEL, playerData.crewData[data.id.ToString()].level, data.id);
 			SavePlayerData();

@@ -169,10 +169,11 @@ public class BattleJobTests
 		Assert.Equal(gem + 3, player.gem);
 		Assert.Single(UnityEngine.Advertisements.Advertisement.Shown);
 
-		// Once a day the fairy may instead call the wandering shop (30% a catch).
+		// Once a day the fairy may instead call the wandering shop (30% a catch); either way it flies again.
 		PlayerPrefs.DeleteKey("VeniceDay");
 		for (int i = 0; i < 40 && !PlayerPrefs.HasKey("VeniceDay"); i++)
 		{
+			battle.CancelInvoke("FlyFairy");
 			battle.fairyObj.ClickFairy();
 			if (!PlayerPrefs.HasKey("VeniceDay"))
 				Opened<MessagePopup>().OnBtnNo();
@@ -181,6 +182,7 @@ public class BattleJobTests
 		Opened<MessagePopup>().OnBtnYes();
 		Assert.NotNull(Opened<VenicePopup>());
 		Assert.True(battle.veniceBtnObj.activeSelf);
+		Assert.True(battle.IsInvoking("FlyFairy"), "the fairy will not fly again");
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,13 @@ public class MainPageJobTests
 		Assert.Equal(2, Game.GetCrewData(1).level);
 		Assert.Equal(shown, Game.GetNumText(coin - Player.coin));
 		Assert.Equal("2", item.levelLabel.text);
+		// The fighting crew keeps its bonus against the monster's type (melee beats ranged).
+		CrewCharacter fighter = Object.FindObjectsOfType<CrewCharacter>().First(c => c.crewId == 1);
+		BattleManager.Instance.currentMonsterInfo.type = CrewType.RANGE;
+		item.ClickItem();
+		LevelStatData atk = (LevelStatData)typeof(CrewCharacter).GetField("atkData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fighter);
+		Assert.Equal(Game.GetCrewStatData(1).atk, atk.atk);
+		Assert.True(atk.atk > Game.GetCrewStatData(1, 3).atk);
 
 		// The window for a crew member: x10.
 		item.PushItem();
@@ -118,7 +126,7 @@ public class MainPageJobTests
 		shown = info.levelupCostLabel10.text;
 		coin = Player.coin;
 		info.Levelup10();
-		Assert.Equal(12, Game.GetCrewData(1).level);
+		Assert.Equal(13, Game.GetCrewData(1).level);
 		Assert.Equal(shown, Game.GetNumText(coin - Player.coin));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -342,6 +350,17 @@ public class MainPageJobTests
 		Assert.Equal(string.Format(Game.GetText("remove_wait_time"), 20), Message());
 		Popup<MessagePopup>().OnBtnYes();
 		Assert.Equal(gem - 20, Player.gem);
+
+		// Every potion's wait is skipped for the gems its message offers, and nothing else is charged.
+		ShopListItem small = Child<ShopListItem>(page.grid, "shop_list_item_potion3");
+		int cost = Game.shopItemModel.First(d => d.id == "potion3").cost + 10;
+		gem = Player.gem;
+		coin = Player.coin;
+		small.OnBuy();
+		Assert.Equal(string.Format(Game.GetText("remove_wait_time"), cost), Message());
+		Popup<MessagePopup>().OnBtnYes();
+		Assert.Equal(gem - cost, Player.gem);
+		Assert.Equal(coin, Player.coin);
 		TestHost.Run(5f);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -358,6 +377,8 @@ public class MainPageJobTests
 		// The offer shown is drawn at random; this one carries gems and auto time.
 		ShopItemData package = Game.shopItemModel.First(s => s.type == ShopType.SPECIAL && s.packageRewards.Any(r => r.type == RewardType.AUTO_SCROLL));
 		special.SetData(package);
+		// Each cash row shows the store's price.
+		Assert.Equal("$4.99", special.packagePriceLabel.text);
 		int gem = Player.gem;
 		int auto = Player.autoScroll;
 		AndroidInAppPurchaseManager.AllowNextPurchaseForTest();
@@ -371,6 +392,7 @@ public class MainPageJobTests
 		ShopPage page = Page<ShopPage>();
 		page.tabObjs.First(t => t.type == ShopType.GEM).ClickItem();
 		ShopListItem gems = Child<ShopListItem>(page.grid, "shop_list_item_gems1");
+		Assert.Equal("$0.99", gems.costLabel.text);
 		gem = Player.gem;
 		gems.OnBuy();
 		Assert.Equal(Game.GetText("fail_buy_shop_item"), Message());
@@ -385,6 +407,8 @@ public class MainPageJobTests
 		int cards = Player.crewData.Values.Sum(c => c.cards);
 		BattleManager.Instance.ClickVenice();
 		TestHost.Run(1f);
+		Assert.Equal("$1.99", Popup<VenicePopup>().normalBtnLabel.text);
+		Assert.Equal("$9.99", Popup<VenicePopup>().specialBtnLabel.text);
 		AndroidInAppPurchaseManager.AllowNextPurchaseForTest();
 		Popup<VenicePopup>().OnCoinBtn();
 		Assert.Equal(cards + 12, Player.crewData.Values.Sum(c => c.cards));
@@ -518,10 +542,11 @@ public class MainPageJobTests
 		TestHost.CloseAll();
 		Assert.Equal(coin, Player.coin);
 
-		page.tabObjs.First(t => t.type == ShopType.POTION).ClickItem();
-		Child<ShopListItem>(page.grid, "shop_list_item_potion3").OnBuy();
+		page.tabObjs.First(t => t.type == ShopType.AUTO_SCROLL).ClickItem();
+		int auto = Player.autoScroll;
+		Child<ShopListItem>(page.grid, "shop_list_item_auto2").OnBuy();
 		Assert.Equal(Game.GetText("not_enough_coin"), Message());
-		Assert.Equal(0, Player.potionBuff);
+		Assert.Equal(auto, Player.autoScroll);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Android Native plug-in's Google Play billing: the store lists the SKUs that
-// AddProduct registered; a purchase goes unpaid (fails) unless a test armed the next one to succeed.
+// AddProduct registered, priced from its own catalogue (as the store's console holds them); a
+// purchase goes unpaid (fails) unless a test armed the next one to succeed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -57,6 +58,12 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	public static event Action<BillingResult> ActionProductConsumed;
 	public static readonly List<string> Calls = new List<string>();
 	static bool nextPurchasePaid;
+	static readonly Dictionary<string, string> catalogue = new Dictionary<string, string> {
+		{ "gems1", "$0.99" }, { "gems2", "$4.99" }, { "gems3", "$9.99" }, { "gems4", "$19.99" }, { "gems5", "$49.99" },
+		{ "venice1", "$1.99" }, { "venice2", "$9.99" },
+		{ "package1", "$0.99" }, { "package2", "$4.99" }, { "package3", "$9.99" }, { "package4", "$19.99" },
+		{ "package5", "$29.99" }, { "package6", "$49.99" }, { "package7", "$69.99" }, { "package8", "$99.99" },
+	};
 
 	public AndroidInventory Inventory = new AndroidInventory();
 	List<string> skus = new List<string>();
@@ -96,7 +103,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		Calls.Add("RetrieveProducDetails");
 		Inventory.Products.Clear();
 		foreach (string sku in skus)
-			Inventory.Products.Add(new GoogleProductTemplate { SKU = sku, Title = sku });
+			Inventory.Products.Add(new GoogleProductTemplate { SKU = sku, Title = sku, LocalizedPrice = catalogue[sku] });
 		Answer(ActionRetrieveProducsFinished, new BillingResult(BillingResponseCodes.OK, "Inventory refresh done."));
 	}
 
