@@ -614,9 +614,13 @@ public class BattleManager : MonoBehaviour {
     {
         recallBlingSprite.alpha = 1f;
         // The recall button only blinks once the player is past stage 100. The loop re-triggers
-        // itself until the stage drops to 100 or below.
+        // itself until the stage drops to 100 or below, then clears the flag so SetStage can
+        // start it again.
         if (currentStageIndex <= 100)
+        {
+            recallTween = false;
             return;
+        }
         DOTween.To(() => recallBlingSprite.alpha, x => recallBlingSprite.alpha = x, 0f, 0.5f)
             .OnComplete(()=> 
             {
@@ -653,7 +657,7 @@ public class BattleManager : MonoBehaviour {
     bool recallTween = false;
     void SetStage()
     {
-        // The recallTween flag keeps the blink loop from being started more than once.
+        // The recallTween flag keeps the blink loop from being started again while it runs.
         if (currentStageIndex > 100 && !recallTween)
         {
             recallTween = true;
@@ -1025,6 +1029,7 @@ public class BattleManager : MonoBehaviour {
     {
         // The screen can only be read after the frame has finished rendering.
         yield return new WaitForEndOfFrame();
+        if (shareTexture != null) Destroy(shareTexture);
         shareTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         shareTexture.ReadPixels(new Rect(0,0, Screen.width, Screen.height), 0, 0);
         shareTexture.Apply();

@@ -62,12 +62,12 @@ public class CouponInputPopup : Popup {
                 break;
             case "5":
                 crew = GameManager.Instance.GetCrewData(param1);
-                message = "\n" + GameManager.Instance.GetText(crew.name) + " "+ string.Format(GameManager.Instance.GetText("card_num"), param2);
+                message += "\n" + GameManager.Instance.GetText(crew.name) + " "+ string.Format(GameManager.Instance.GetText("card_num"), param2);
                 GameManager.Instance.ChargeCard(param1, (int)param2);
                 break;
             case "6":
                 GameManager.Instance.ChargeAutoScroll((int)param2);
-                message = "\n" + string.Format(GameManager.Instance.GetText("special_auto_scroll"),param2/60);
+                message += "\n" + string.Format(GameManager.Instance.GetText("special_auto_scroll"),param2/60);
                 break;
             case "7":
                 BattleManager.Instance.StartStage((int)param2);
@@ -90,7 +90,7 @@ public class CouponInputPopup : Popup {
 
     public void OnConfirmBtn()
     {
-        if ("reset limit" == input.value.ToLower())
+        if (Debug.isDebugBuild && "reset limit" == input.value.ToLower())
         {
             for (int i = 0; i < GameManager.Instance.PlayerData.limitInfo.Count; i++)
             {
@@ -98,45 +98,45 @@ public class CouponInputPopup : Popup {
             }
             return;
         }
-        if ("show evi" == input.value.ToLower())
+        if (Debug.isDebugBuild && "show evi" == input.value.ToLower())
         {
             BattleManager.Instance.FlyFairy();
             return;
         }
-        if ("show video" == input.value.ToLower())
+        if (Debug.isDebugBuild && "show video" == input.value.ToLower())
         {
             GameManager.Instance.adManager.ShowVideoAd(VideoAdCall.FAIRY_COIN, new UnicornCallback(delegate(){ UIManager.Instance.OpenMessage("tada");}));
             return;
         }
-        if ("time buff 1" == input.value.ToLower())
+        if (Debug.isDebugBuild && "time buff 1" == input.value.ToLower())
         {
             GameManager.Instance.UpdateQuest(QuestType.TIME_BUFF, 0, 1);
             return;
         }
-        if ("time buff 2" == input.value.ToLower())
+        if (Debug.isDebugBuild && "time buff 2" == input.value.ToLower())
         {
             GameManager.Instance.UpdateQuest(QuestType.TIME_BUFF, 0, 2);
             return;
         }
-        if ("time buff 3" == input.value.ToLower())
+        if (Debug.isDebugBuild && "time buff 3" == input.value.ToLower())
         {
             GameManager.Instance.UpdateQuest(QuestType.TIME_BUFF, 0, 3);
             return;
         }
-        if ("reset player" == input.value.ToLower())
+        if (Debug.isDebugBuild && "reset player" == input.value.ToLower())
         {
             GameManager.Instance.TestReset();
             Application.Quit();
             return;
         }
-        if ("reset quest" == input.value.ToLower())
+        if (Debug.isDebugBuild && "reset quest" == input.value.ToLower())
         {
             GameManager.Instance.ResetDailyQuest();
             return;
         }
 
         string[] cheatStrs = input.value.Split('/');
-        if (cheatStrs.Length == 4)
+        if (Debug.isDebugBuild && cheatStrs.Length == 4)
         {
             Cheat(cheatStrs);
             return;

@@ -182,7 +182,7 @@ public class CrossShockManager : SA_Singleton<CrossShockManager>
 		}
 		else
 		{
-			iconList.Add( iconStr, www.texture );
+			iconList[iconStr] = www.texture;
 			
 			if( item != null )
 			{

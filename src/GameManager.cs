@@ -912,6 +912,7 @@ public class GameManager : MonoBehaviour
 				data.atk = stat.atk;
 				data.coin = stat.coin;
 				data.cri = stat.cri;
+				data.cool = stat.cool;
 				data.cost = stat.cost;
 				data.require_level = stat.require_level;
 
@@ -930,11 +931,11 @@ public class GameManager : MonoBehaviour
 			
 			return null;
 		}else{
-			// No record means the level 1 preview. coin is set from stat.atk here.
+			// No record means the level 1 preview.
 			SkillLevelStatData stat = playerSkillModel[skillId][0];
 			SkillLevelStatData data = new SkillLevelStatData();
 			data.atk = stat.atk;
-			data.coin = stat.atk;
+			data.coin = stat.coin;
 			data.cri = stat.cri;
 			data.cost = stat.cost;
 			data.require_level =stat.require_level;
@@ -2856,7 +2857,7 @@ Log("GameManager.SavePlayerData   "+plus);
 				// saved list so later searches get shorter.
 				if(quests.Count > 0)
 				{
-					int idx = 0;
+					int idx = quests.Count;
 					
 					for(int k = 0; k < quests.Count; k++)
 					{
@@ -2869,7 +2870,7 @@ Log("GameManager.SavePlayerData   "+plus);
 						}
 					}
 					
-					// When no id matches, idx stays 0 and the first saved entry is still removed.
+					// When no id matches, idx stays past the end and no saved entry is removed.
 					if(quests.Count > idx)
 					{
 						quests.RemoveAt(idx);
@@ -3533,6 +3534,7 @@ Log("GameManager.SavePlayerData   "+plus);
 		PlayerPrefs.SetInt("SettingLocale", (int)currentLocale);
 		
 		TextLoad(locale);
+		TEXT_Tutorial.Clear();
 
 		if(MainManager.Instance != null)
 		{

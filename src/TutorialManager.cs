@@ -202,14 +202,14 @@ public class TutorialManager : MonoBehaviour
             if (col != null)
             {
                 string path = tr.name + "/" + child.name;
-                // On a match the loop stops, so siblings after the ignored child in this parent
-                // are not visited and keep their current collider state.
+                // On a match the ignored child is enabled and its own children keep their state;
+                // the loop goes on to the siblings after it.
                 if (path == ignore)
                 {       
                     col.enabled = true;
                     
                     GameManager.Log("AAAAAAAA      " + path);
-                    break;
+                    continue;
                 }                
 
                 if (path == "etc/btn_attack")

@@ -60,6 +60,14 @@ public class BattleJobTests
 		Assert.Equal(10, player.cleardStage);
 		Assert.False(player.failBoss);
 		Assert.Equal(gem + 1, player.gem);
+
+		// The next boss's screen shot replaces this one, which is freed.
+		Texture2D shot = battle.shareTexture;
+		Assert.NotNull(shot);
+		battle.StartBossBattle();
+		Assert.True(TapUntil(battle, () => battle.currentStageIndex == 21, 10f), "the second boss was not beaten");
+		TestHost.Run(1f);
+		Assert.True(shot == null, "the first screen shot was not destroyed");
 		Assert.Empty(Engine.Exceptions);
 	}
 

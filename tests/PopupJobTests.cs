@@ -287,6 +287,22 @@ public class PopupJobTests
 
 		Redeem(coupon, "NOSUCHCODE");
 		Assert.Equal("This coupon code does not exist.", CloseMessage());
+
+		// A release build keeps no debug command: the built-in code and the reset phrase are
+		// asked of the server as coupons, and grant nothing or quit.
+		Debug.isDebugBuild = false;
+		try
+		{
+			Redeem(coupon, "!9173!/1/0/1000");
+			Assert.Equal("This coupon code does not exist.", CloseMessage());
+			Redeem(coupon, "reset player");
+			Assert.Equal("This coupon code does not exist.", CloseMessage());
+		}
+		finally
+		{
+			Debug.isDebugBuild = true;
+		}
+		Assert.False(Application.quitRequested);
 		Assert.Equal(coin, game.PlayerData.coin);
 		Assert.Equal(gem, game.PlayerData.gem);
 		Assert.Empty(Engine.Exceptions);

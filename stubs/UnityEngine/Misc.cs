@@ -35,7 +35,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
+		public static bool isDebugBuild { get; set; } = true;
 		static string Text(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
 		public static void Log(object message, Object context) { Log(message); }
