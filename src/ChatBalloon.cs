@@ -54,6 +54,8 @@ public class ChatBalloon : MonoBehaviour {
 		if (nextArrow != null)
 		{
 			nextArrow.gameObject.SetActive(false);
+			Vector3 arrowPos = nextArrow.transform.localPosition;
+			nextArrow.transform.localPosition = new Vector3(arrowPos.x, arrowDefaultPosY, arrowPos.z);
 		}
 
 		//말풍선 크기 제어
@@ -115,12 +117,15 @@ public class ChatBalloon : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Leaves the border height, label positions and arrow blinking as the previous message left
-	/// them, since Init is not called.
+	/// Leaves the border height and label positions as the previous message left them, since Init
+	/// is not called; only the speed-up and the arrow blinking start over.
 	/// </summary>
 	public void SetMessage(string message, ChatCallback _callback)
 	{
         scrollBottom = false;
+		speedUp = false;
+		complete = false;
+		CancelInvoke("BlingArrow");
 		border.spriteName = "chat window_02";
 		gameObject.SetActive(true);
 

@@ -248,7 +248,12 @@ public class ChestPopup : Popup
         if (!rewardWindow.activeSelf)
             return;
         tr.localEulerAngles = Vector3.zero;
-        DOTween.To(() => tr.localEulerAngles, x => tr.localEulerAngles = x, new Vector3(0, 0, -360), duration).SetEase(Ease.Linear).OnComplete(delegate () { SpinTransform(tr, duration); });
+        // A new reward within a lap kills the old loop's lap, so one loop turns each halo.
+        List<Tween> laps = DOTween.TweensById(tr);
+        if (laps != null)
+            for (int i = 0; i < laps.Count; i++)
+                laps[i].Kill();
+        DOTween.To(() => tr.localEulerAngles, x => tr.localEulerAngles = x, new Vector3(0, 0, -360), duration).SetEase(Ease.Linear).SetId(tr).OnComplete(delegate () { SpinTransform(tr, duration); });
     }
 
     void ShowRewardData(RewardData[] data)

@@ -400,13 +400,14 @@ public class CrewInfoPopup : Popup
 
     /// <summary>
     /// Restarts itself on completion for an endless 12-second spin. It stops once the halo is
-    /// deactivated.
+    /// deactivated; a new reveal kills the running lap, so only one spin runs.
     /// </summary>
     private void SpinHalo()
     {
         if (!upgradeHaloSprite.gameObject.activeSelf) return;
+        if (haloSpin != null) haloSpin.Kill();
         upgradeHaloSprite.transform.localEulerAngles = Vector3.zero;
-        DOTween.To(() => upgradeHaloSprite.transform.localEulerAngles, x => upgradeHaloSprite.transform.localEulerAngles = x, new Vector3(0, 0, -360), 12).SetEase(Ease.Linear).OnComplete(SpinHalo);
+        haloSpin = DOTween.To(() => upgradeHaloSprite.transform.localEulerAngles, x => upgradeHaloSprite.transform.localEulerAngles = x, new Vector3(0, 0, -360), 12).SetEase(Ease.Linear).OnComplete(SpinHalo);
     }
     /// <summary>
     /// Refreshes the info page from the stored crew data after the reveal.
@@ -437,6 +438,7 @@ public class CrewInfoPopup : Popup
     public UILabel upgradeStatLabel;
     public UITexture upgradeCrewTexture;
     public UISprite upgradeHaloSprite;
+    private Tweener haloSpin;
     public Transform upgradeCrewParent;
 
     private AfterEffectAnimation waitAni;

@@ -73,7 +73,7 @@ public class CrewPage : MainPage {
 		int openLevel = GameManager.Instance.PlayerData.openedCrewSlot;
 		if(openLevel < 5) {
 			noSlotSprite.gameObject.SetActive(true);
-			noSlotSprite.transform.localPosition = new Vector3(slots[openLevel].transform.localPosition.x, noSlotPos.y, noSlotPos.y);
+			noSlotSprite.transform.localPosition = new Vector3(slots[openLevel].transform.localPosition.x, noSlotPos.y, noSlotPos.z);
 			noSlotSprite.alpha = 1f;
 			// Relative moves of -50/+50 alternate, so the sprite ends where it started while
 			// fading out during the last rise.

@@ -36,13 +36,13 @@ public class InfoCharacterInfoItem : MonoBehaviour
 
 		if(stat.criBonus > 0)
 		{
-			// A negative critical or coin bonus falls into the plain branch and would print as
-			// "+-5%".
+			// A negative critical or coin bonus falls into the plain branch, printed without the
+			// plus sign: "-5%".
 			criLabel.text = "[ff0000]" + Mathf.RoundToInt(stat.cri * 100).ToString() + "[-]% (+[ff0000]" + stat.criBonus + "[-]%)";
 		}
 		else
 		{
-			criLabel.text = Mathf.RoundToInt(stat.cri * 100).ToString() + "% (+" + stat.criBonus + "%)";
+			criLabel.text = Mathf.RoundToInt(stat.cri * 100).ToString() + (stat.criBonus < 0 ? "% (" : "% (+") + stat.criBonus + "%)";
 		}
 		
 		if(stat.coinBonus > 0)
@@ -51,7 +51,7 @@ public class InfoCharacterInfoItem : MonoBehaviour
 		}	
 		else
 		{
-			coinLabel.text = Mathf.RoundToInt(stat.coin * 100).ToString() + "% (+" + stat.coinBonus + "%)";
+			coinLabel.text = Mathf.RoundToInt(stat.coin * 100).ToString() + (stat.coinBonus < 0 ? "% (" : "% (+") + stat.coinBonus + "%)";
 		}	
 	}
 }

@@ -414,7 +414,7 @@ public class InfoPage : MainPage
 			return;
 		}
 		this.noSlotSprite.gameObject.SetActive(true);
-		this.noSlotSprite.transform.localPosition = new Vector3(this.crewItems[openedSlot].transform.localPosition.x, this.noSlotPos.y, this.noSlotPos.y);
+		this.noSlotSprite.transform.localPosition = new Vector3(this.crewItems[openedSlot].transform.localPosition.x, this.noSlotPos.y, this.noSlotPos.z);
 		this.noSlotSprite.alpha = 1f;
 		// Five chained 50-unit moves, then a fade with a final move, bounce the sprite and leave
 		// it 50 below where it started.

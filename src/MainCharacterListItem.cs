@@ -76,8 +76,8 @@ public class MainCharacterListItem : MonoBehaviour
 
 		isCrewSlot = true;
 		thisSlot = slot;
-		// thisCrewData is only assigned in this branch. A reused item that becomes empty or locked
-		// keeps its old crew, and UpgradeLevel and the tap checks read that crew.
+		// thisCrewData gets a crew only in this branch. A reused item that becomes empty or locked
+		// clears it and nextStat, so UpgradeLevel and the tap checks find no old crew.
 		if(slot < GameManager.Instance.PlayerData.openedCrewSlot)
 		{				
 			if(crew != null)
@@ -117,6 +117,8 @@ public class MainCharacterListItem : MonoBehaviour
 			}
 			else
 			{
+				thisCrewData = null;
+				nextStat = null;
 				characterFrameSprite.gameObject.SetActive(false);
 				lockSprite.gameObject.SetActive(false);
 				texture.gameObject.SetActive(false);
@@ -131,6 +133,7 @@ public class MainCharacterListItem : MonoBehaviour
 		}
 		else
 		{
+			thisCrewData = null;
 			nextStat = null;
 			
 			characterFrameSprite.gameObject.SetActive(false);

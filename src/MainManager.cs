@@ -382,7 +382,11 @@ public class MainManager : MonoBehaviour {
 	public void OnCoinShop()
 	{
 		currentShopType = ShopType.COIN;
-		OnShopPage();
+		// An open shop only turns to the coin tab, since OnShopPage would toggle it closed.
+		if( currentMainPage.GetType() == typeof(ShopPage) )
+			currentMainPage.UpdatePage();
+		else
+			OnShopPage();
 	}
 	
 	public void OpenOverLimitPage()

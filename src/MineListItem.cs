@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using DG.Tweening;
 
 /// <summary>
@@ -87,7 +88,8 @@ public class MineListItem : MonoBehaviour
 
 	/// <summary>
 	/// Fades alpha up then down and repeats forever while the sprite's object is active; hiding the
-	/// object ends the loop at the next cycle.
+	/// object ends the loop at the next cycle. A new call kills the running fade, so a refreshed row
+	/// keeps one loop.
 	/// </summary>
 	private void BlingSprite (UISprite sprite, float duration)
 	{
@@ -95,9 +97,13 @@ public class MineListItem : MonoBehaviour
 			return;
 		if (!sprite.gameObject.activeSelf)
 			return;
+		List<Tween> fades = DOTween.TweensById (sprite);
+		if (fades != null)
+			for (int i = 0; i < fades.Count; i++)
+				fades [i].Kill ();
 		sprite.alpha = 0f;
-		DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, duration).OnComplete (delegate {
-			DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, duration).OnComplete (delegate {
+		DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, duration).SetId (sprite).OnComplete (delegate {
+			DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, duration).SetId (sprite).OnComplete (delegate {
 				BlingSprite (sprite, duration);
 			});
 		});
@@ -107,7 +113,9 @@ public class MineListItem : MonoBehaviour
 	{
 		if (!sprite.gameObject.activeSelf)
 			return;
-		// Resets to zero each turn so the angle does not keep growing across 360° additive spins.
+		// Resets to zero each turn so the angle does not keep growing across 360° additive spins;
+		// the running turn is killed first, so a refreshed row keeps one spin.
+		GameManager.Instance.KillTween (sprite.transform);
 		sprite.transform.localEulerAngles = Vector3.zero;
 		sprite.transform.DORotate (new Vector3(0f, 0f, 360f), duration, RotateMode.LocalAxisAdd).OnComplete (delegate {
 			SpinSprite (sprite, duration);

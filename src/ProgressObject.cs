@@ -43,10 +43,11 @@ public class ProgressObject : MonoBehaviour {
         }
         else
         {
-            // Moving back first lays out in the right-aligned position for the new target, then
-            // scrolls right by the same number of gaps.
+            // Moving back first lays out in the right-aligned position for the new target, shifted
+            // left by the stage difference, then scrolls right by the same number of gaps.
             InitObjs(false);
-			tweener = tr.DOLocalMoveX(-objGap * (progress - current), duration).SetEase(Ease.OutCubic).OnComplete(() =>
+			tr.localPosition = new Vector3(tr.localPosition.x + objGap * (progress - current), 0, 0);
+			tweener = tr.DOLocalMoveX(-objGap * (progress - current), duration).SetRelative().SetEase(Ease.OutCubic).OnComplete(() =>
             {
                 InitObjs(true);
             });

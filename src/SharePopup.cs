@@ -32,7 +32,7 @@ public class SharePopup : Popup
     {
         // Sets a flag before the share intent leaves the app.
         GameManager.Instance.isWaitShare = true;
-        AndroidSocialGate.StartShareIntent(GameManager.Instance.GetText("title"), string.Format(GameManager.Instance.GetText("share_default_message"), thisStage), BattleManager.Instance.shareTexture, string.Empty);
+        AndroidSocialGate.StartShareIntent(GameManager.Instance.GetText("title"), string.Format(GameManager.Instance.GetText("share_default_message"), thisStage), BattleManager.Instance != null ? BattleManager.Instance.shareTexture : null, string.Empty);
 
         Close();
     }

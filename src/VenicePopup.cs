@@ -88,11 +88,20 @@ public class VenicePopup : Popup {
 	}
 
 	/// <summary>
-	/// Credits the reward before the window shows it.
+	/// Credits the reward before the window shows it, in the first pooled item.
 	/// </summary>
 	void ShowRewardData(bool bronzeChest, RewardData data)
 	{
 		GameManager.Instance.ChargeRewardData(data);
+		currentRewardDatas = new RewardData[] { data };
+		if (rewardLists.Count == 0) {
+			GameObject obj = (GameObject)GameObject.Instantiate (rewardItemObj);
+			obj.transform.parent = rewardParents;
+			obj.transform.localPosition = Vector3.zero;
+			obj.transform.localScale = Vector3.one;
+			rewardLists.Add (obj.GetComponent<ChestRewardItem>());
+		}
+		rewardLists [0].SetData (data);
 
 		ShowRewardWindow();
 		ShowRewardAnimation(true, bronzeChest);
@@ -108,7 +117,12 @@ public class VenicePopup : Popup {
 		// Resetting to zero first keeps each lap a full -360 turn rather than drifting from the
 		// last angle.
 		tr.localEulerAngles = Vector3.zero;
-		DOTween.To(() => tr.localEulerAngles, x => tr.localEulerAngles = x, new Vector3(0, 0, -360), duration).SetEase(Ease.Linear)
+		// A new reward within a lap kills the old loop's lap, so one loop turns each halo.
+		List<Tween> laps = DOTween.TweensById(tr);
+		if (laps != null)
+			for (int i = 0; i < laps.Count; i++)
+				laps[i].Kill();
+		DOTween.To(() => tr.localEulerAngles, x => tr.localEulerAngles = x, new Vector3(0, 0, -360), duration).SetEase(Ease.Linear).SetId(tr)
 			.OnComplete(()=>{ SpinTransform(tr, duration); } );
 	}
 

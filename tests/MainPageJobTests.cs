@@ -193,6 +193,17 @@ public class MainPageJobTests
 		Assert.Equal(new[] { 1 }, BattleCrew());
 		Assert.Null(effects.Find("magic"));
 		Assert.Empty(Game.partyBuffs);
+
+		// Back on the info page the emptied slot forgets its crew: holding it and pressing x1 on
+		// the hero's open window levels no crew.
+		MainManager.Instance.OnInfoPage();
+		Game.ChargeCoin(1000000);
+		int level = Game.GetCrewData(2).level;
+		info.LevelupWindowPlayer(0f);
+		info.crewItems[1].PushItem();
+		TestHost.Run(1.5f);
+		info.Levelup1();
+		Assert.Equal(level, Game.GetCrewData(2).level);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -315,6 +326,9 @@ public class MainPageJobTests
 		Game.ChargeBadge(5);
 		MainManager.Instance.OnShopPage();
 		ShopPage page = Page<ShopPage>();
+		// The top bar's coin shop button keeps the open shop.
+		MainManager.Instance.OnCoinShop();
+		Assert.Same(page, MainManager.Instance.currentMainPage);
 
 		// Coin tab: one item for gems, one for badges.
 		page.tabObjs.First(t => t.type == ShopType.COIN).ClickItem();

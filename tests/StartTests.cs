@@ -64,6 +64,14 @@ public class StartTests
 		Assert.True(title, "the title animation did not lead to the version check");
 		Assert.False(intro.introObj.activeSelf);
 		Assert.True(taps >= 7);
+
+		// A bottom-pinned balloon lowers its arrow for a tall message; the next short one puts it back.
+		ChatBalloon chat = intro.introChat;
+		chat.SetMessage("", "1\n2\n3\n4\n5\n6\n7\n8", null);
+		TestHost.Run(3f);
+		Assert.True(chat.nextArrow.transform.localPosition.y < chat.arrowDefaultPosY);
+		chat.SetMessage("", "ok", null);
+		Assert.Equal(chat.arrowDefaultPosY, chat.nextArrow.transform.localPosition.y);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
