@@ -15,6 +15,7 @@ public class AlertObject : MonoBehaviour {
 		} else {
 			gameObject.SetActive (true);
 			alertSprite.spriteName = type == AlertType.COMPLETE ? "news_02" : "news_01";
+			GameManager.Instance.KillTween (alertSprite.transform);
 			BlingAlert();
 		}
 	}

@@ -27,6 +27,7 @@ public class AttackEffect : MonoBehaviour {
 
     
     int completeCount;
+    int pendingCount;
    public void Play()
    {
         // Activate first, because coroutines for delayed layers cannot start on an inactive
@@ -99,7 +100,9 @@ public class AttackEffect : MonoBehaviour {
 
     IEnumerator PlayAni(UI2DSpriteAnimation ani, float delay)
     {
+        pendingCount++;
         yield return new WaitForSeconds(delay);
+        pendingCount--;
 
         ani.gameObject.SetActive(true);
         ani.Play();
@@ -109,10 +112,11 @@ public class AttackEffect : MonoBehaviour {
 	
 	void FixedUpdate ()
     {
-        // Each finished layer is hidden, and the whole effect is hidden once no layer is playing.
+        // Each finished layer is hidden, and the whole effect is hidden once no layer is playing or
+        // waiting out its delay.
         if (!gameObject.activeSelf || effects.Length == 0) return;
 
-        bool complete = true;
+        bool complete = pendingCount == 0;
         for (int i = 0; i < effects.Length; i++)
         {
             if(!effects[i].ani.isPlaying)
@@ -153,7 +157,7 @@ public class AttackEffect : MonoBehaviour {
         gameObject.SetActive(true);
     }
 
-    void Start()
+    void Awake()
     {
         if (flyObjList != null && flyObjList.Length > 0)
         {

@@ -16,8 +16,9 @@ public class AttackThrowObject : MonoBehaviour {
 	public void Throw(Vector3 from, Vector3 to, float duration, LevelStatData stat, CharacterSkill skill, AudioSource hitSound, int thisSlot)
 	{
 		// Killing the previous move keeps a reused projectile from finishing an earlier throw and
-		// dealing that damage as well.
+		// dealing that damage as well; its rise or fall on the height child is killed too.
 		if(thisTweener != null) thisTweener.Kill();
+		GameManager.Instance.KillTween(heightObj);
 		gameObject.SetActive(true);
 		Vector2 from2d = new Vector2(from.x, from.y);
 		Vector2 to2d = new Vector2(to.x, to.y);

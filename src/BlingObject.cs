@@ -17,6 +17,8 @@ public class BlingObject : MonoBehaviour {
 	void VisibleObj()
 	{
 		gameObject.SetActive (true);
+		// Coming back on re-enters OnEnable, which has scheduled the hide already.
+		CancelInvoke ("UnVisibleObj");
 		Invoke ("UnVisibleObj", visibleDuration);
 	}
 

@@ -47,7 +47,7 @@ public class CardObject : MonoBehaviour {
 		transform.DOLocalMoveY(Random.Range (upSizeMin, upSizeMax), upDuration).SetDelay(delay).SetRelative(true).SetEase(upEase).OnComplete(
 			()=>{
 				// The fall is relative to where the rise ended: down 20 units over 0.5 seconds.
-				transform.DOLocalMoveY(downTarget, downDuration).SetEase(downEase).OnComplete(
+				transform.DOLocalMoveY(downTarget, downDuration).SetRelative(true).SetEase(downEase).OnComplete(
 					()=>{
 						// The card stays visible for 2 seconds after landing, fades over 1 second,
 						// then deactivates.

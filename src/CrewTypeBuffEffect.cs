@@ -9,6 +9,7 @@ public class CrewTypeBuffEffect : MonoBehaviour {
 
     public UISprite icon;
     public UISprite bling;
+    Tweener blingTween;
 
     /// <summary>
     /// A crew type outside the three cases leaves the previous sprite in place.
@@ -35,16 +36,17 @@ public class CrewTypeBuffEffect : MonoBehaviour {
     }
 
     /// <summary>
-    /// This loops forever: each fade-in ends by calling BlingLight again. The null checks stop the
-    /// chain once the object or sprite has been destroyed.
+    /// This loops until the next call or FinishBuff kills it: each fade-in ends by calling BlingLight
+    /// again. The null checks stop the chain once the object or sprite has been destroyed.
     /// </summary>
     void BlingLight() {
         if(gameObject == null || bling == null) {
             return;
         }
 
+        if(blingTween != null) blingTween.Kill();
         bling.alpha = 1;
-        DOTween.To(() =>
+        blingTween = DOTween.To(() =>
             bling.alpha,
             (x) =>
                 bling.alpha = x,
@@ -52,7 +54,7 @@ public class CrewTypeBuffEffect : MonoBehaviour {
                 if(gameObject == null || bling == null) {
                     return;
                 }
-                DOTween.To(() =>
+                blingTween = DOTween.To(() =>
                 bling.alpha,
                 (x) =>
                     bling.alpha = x,
@@ -60,6 +62,7 @@ public class CrewTypeBuffEffect : MonoBehaviour {
             });
     }
     public void FinishBuff() {
+        if(blingTween != null) blingTween.Kill();
         gameObject.SetActive(false);
     }
 

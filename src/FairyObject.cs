@@ -27,6 +27,7 @@ public class FairyObject : MonoBehaviour {
     public void Fly () {
 
 		thumbIconObj.SetActive(false);
+		CancelInvoke("BlingThumb");
 		isTuto = false;
 
 		CancelInvoke("NextPosition");
@@ -90,7 +91,7 @@ public class FairyObject : MonoBehaviour {
 
 	void BlingThumb()
 	{
-		// Toggles the thumb hint every 0.5 s and reschedules itself with no end condition.
+		// Toggles the thumb hint every 0.5 s and reschedules itself until Fly cancels it.
 		thumbIconObj.SetActive(!thumbIconObj.activeSelf);
 		Invoke("BlingThumb", 0.5f);
 	}

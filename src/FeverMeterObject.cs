@@ -14,6 +14,7 @@ public class FeverMeterObject : MonoBehaviour
     public UISprite blingSprite;
     public UISprite blingBgSprite;
     private bool isStartFever = false;
+    private Tweener fadeTween, blingTween, blingBgTween, rotTween;
 
     public float blingDuration;
     public float rotDuration;
@@ -52,15 +53,16 @@ public class FeverMeterObject : MonoBehaviour
 
     public void Show(bool show)
     {
+        if (fadeTween != null) fadeTween.Kill();
         if (show)
         {
             gameObject.SetActive(true);
-            DOTween.To(() => sprite.alpha, (x) => sprite.alpha = x, 1, 1);
+            fadeTween = DOTween.To(() => sprite.alpha, (x) => sprite.alpha = x, 1, 1);
         }
         else
         {
             // The object deactivates only after the 1 s fade-out completes.
-            DOTween.To(() => sprite.alpha, (x) => sprite.alpha = x, 0, 1).OnComplete(() => gameObject.SetActive(false));
+            fadeTween = DOTween.To(() => sprite.alpha, (x) => sprite.alpha = x, 0, 1).OnComplete(() => gameObject.SetActive(false));
         }
     }
 
@@ -72,6 +74,10 @@ public class FeverMeterObject : MonoBehaviour
             return;
         }
         isStartFever = true;
+        // Loops from a fever that has just ended may still be on their last pass.
+        if (blingTween != null) blingTween.Kill();
+        if (blingBgTween != null) blingBgTween.Kill();
+        if (rotTween != null) rotTween.Kill();
         feverObj.SetActive(true);
         Bling();
         BlingBg();
@@ -89,9 +95,9 @@ public class FeverMeterObject : MonoBehaviour
             return;
         }
         blingSprite.alpha = 0;
-        DOTween.To(() => blingSprite.alpha, (x) => blingSprite.alpha = x, 1, blingDuration).OnComplete(() =>
+        blingTween = DOTween.To(() => blingSprite.alpha, (x) => blingSprite.alpha = x, 1, blingDuration).OnComplete(() =>
         {
-            DOTween.To(() => blingSprite.alpha, (x) => blingSprite.alpha = x, 0, blingDuration).OnComplete(() => Bling());
+            blingTween = DOTween.To(() => blingSprite.alpha, (x) => blingSprite.alpha = x, 0, blingDuration).OnComplete(() => Bling());
         });
     }
     void BlingBg()
@@ -101,9 +107,9 @@ public class FeverMeterObject : MonoBehaviour
             return;
         }
         blingBgSprite.alpha = 0;
-        DOTween.To(() => blingBgSprite.alpha, (x) => blingBgSprite.alpha = x, 1, blingDuration).OnComplete(() =>
+        blingBgTween = DOTween.To(() => blingBgSprite.alpha, (x) => blingBgSprite.alpha = x, 1, blingDuration).OnComplete(() =>
         {
-            DOTween.To(() => blingBgSprite.alpha, (x) => blingBgSprite.alpha = x, 0, blingDuration).OnComplete(() => BlingBg());
+            blingBgTween = DOTween.To(() => blingBgSprite.alpha, (x) => blingBgSprite.alpha = x, 0, blingDuration).OnComplete(() => BlingBg());
         });
     }
 
@@ -116,7 +122,7 @@ public class FeverMeterObject : MonoBehaviour
         // The angle is reset to 0 each turn, so it tweens 0 to 360 once per rotDuration and the
         // value never grows.
         blingSprite.transform.localEulerAngles = Vector3.zero;
-        DOTween.To(() => blingSprite.transform.localEulerAngles, (x) => blingSprite.transform.localEulerAngles = x, new Vector3(0, 0, 360), rotDuration).SetEase(Ease.Linear).OnComplete(() =>  RotatingBling());
+        rotTween = DOTween.To(() => blingSprite.transform.localEulerAngles, (x) => blingSprite.transform.localEulerAngles = x, new Vector3(0, 0, 360), rotDuration).SetEase(Ease.Linear).OnComplete(() =>  RotatingBling());
     }
 
     public void OverFever()

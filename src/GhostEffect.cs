@@ -43,12 +43,12 @@ public class GhostEffect : MonoBehaviour {
 		tweener2 = transform.DOLocalMoveY (startPos.y + raiseHeight, duration).SetEase (Ease.Linear);
 		// Sway segments sum to duration (0.1 + 4 x 0.2 + 0.1) and start and end at half amplitude,
 		// so X returns to zero.
-		tweener3 = transform.DOLocalMoveX (moveX * 0.5f, duration * 0.1f).SetEase (Ease.Linear).OnComplete (()=>{
-			tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetEase(Ease.Linear).OnComplete(()=>{
-				tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetEase(Ease.Linear).OnComplete(()=>{
-					tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetEase(Ease.Linear).OnComplete(()=>{
-						tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetEase(Ease.Linear).OnComplete(()=>{
-							tweener3 = transform.DOLocalMoveX(-moveX * 0.5f, duration * 0.1f).SetEase(Ease.Linear);
+		tweener3 = transform.DOLocalMoveX (moveX * 0.5f, duration * 0.1f).SetRelative (true).SetEase (Ease.Linear).OnComplete (()=>{
+			tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+				tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+					tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+						tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+							tweener3 = transform.DOLocalMoveX(-moveX * 0.5f, duration * 0.1f).SetRelative(true).SetEase(Ease.Linear);
 						});
 					});
 				});

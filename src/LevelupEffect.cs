@@ -11,7 +11,7 @@ public class LevelupEffect : MonoBehaviour {
 	public UISprite lightSprite1, lightSprite2;
 	public Transform lightTransform;
 
-	private Tweener tween1, tween2, tween3, tween4, tween5;
+	private Tweener tween1, tween2, tween3, tween4, tween5, tween6;
 
 	// Use this for initialization
 	void Start () {
@@ -35,6 +35,8 @@ public class LevelupEffect : MonoBehaviour {
 			tween4.Kill ();
 		if (tween5 != null)
 			tween5.Kill ();
+		if (tween6 != null)
+			tween6.Kill ();
 	}
 
 	public void PlayEffect(int level) {
@@ -79,7 +81,7 @@ public class LevelupEffect : MonoBehaviour {
 			return;
 
 		haloTransform.localEulerAngles = Vector3.zero;
-		DOTween.To (() => haloTransform.localEulerAngles, x => haloTransform.localEulerAngles = x, new Vector3 (0, 0, -360f), 12.0f).SetEase (Ease.Linear).OnComplete (()=>{
+		tween6 = DOTween.To (() => haloTransform.localEulerAngles, x => haloTransform.localEulerAngles = x, new Vector3 (0, 0, -360f), 12.0f).SetEase (Ease.Linear).OnComplete (()=>{
 			SpinHalo();
 		});
 	}

@@ -23,6 +23,7 @@ public class OverLimitBg : MonoBehaviour {
     {
         isPlay = true;
 
+        GameManager.Instance.KillTween(transform);
         UpScroll();
 
         for (int i = 0; i < anis.Length; i++)

@@ -24,6 +24,12 @@ public class BattleJobTests
 		Assert.Equal(1, player.cleardStage);
 		TestHost.Run(2f);
 		Assert.Equal(1, Protocol.Instance.LoadLocalPlayerData().cleardStage);
+
+		// A hit layer with a delay plays once the delay is over.
+		AttackEffect hit = battle.playerCharacter.attackList[0].effect;
+		hit.effects[0].delay = 0.3f;
+		hit.Play();
+		Assert.True(Host.RunUntil(() => hit.effects[0].ani.isPlaying, 1f), "the delayed layer did not play");
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -101,6 +107,15 @@ public class BattleJobTests
 		// While it cools down, the button does nothing.
 		button.ClickButton();
 		Assert.Equal(CharacterState.WAIT, battle.playerCharacter.state);
+
+		// An effect that starts inactive plays at once, before its first frame.
+		GameObject holder = new GameObject("rain");
+		holder.SetActive(false);
+		AttackEffect rain = holder.AddComponent<AttackEffect>();
+		rain.effects = new HitEffect[0];
+		rain.flyObjList = battle.playerCharacter.skillList[3].skillEffect.flyObjList;
+		rain.Play();
+		Assert.True(rain.flyObjList.All(d => d.gameObject.activeSelf));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -232,6 +247,12 @@ public class BattleJobTests
 		Assert.Equal(cards.Values.Sum() + 1, Cards(player));
 		Assert.Equal((cards.ContainsKey(crew) ? cards[crew] : 0) + 1, player.crewData[crew].cards);
 		Assert.True(battle.cardObject.gameObject.activeSelf);
+
+		// The card falls downTarget from the top of its rise.
+		Transform card = battle.cardObject.transform;
+		float top = card.localPosition.y;
+		Host.RunUntil(() => { top = Math.Max(top, card.localPosition.y); return false; }, 1.5f);
+		Assert.Equal(top + battle.cardObject.downTarget, card.localPosition.y, 0.01f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -192,6 +192,8 @@ public class ServiceJobTests
 		Advance("COMPLETE", Talk, true);
 		Assert.True(game.PlayerData.tutorial);
 		Assert.Null(TutorialManager.Instance);
+		battle.FlyFairy();
+		Assert.False(Host.RunUntil(() => battle.fairyObj.thumbIconObj.activeSelf, 2f), "the tutorial's thumb hint still blinks");
 
 		// The next save keeps it (the game saves on quit): a second start has no tutorial.
 		TestHost.Restart();
