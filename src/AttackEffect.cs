@@ -108,6 +108,12 @@ public class AttackEffect : MonoBehaviour {
         ani.Play();
     }
 
+    void OnDisable()
+    {
+        // Deactivation stops the delayed layers' coroutines, so none of them is pending any more.
+        pendingCount = 0;
+    }
+
     
 	
 	void FixedUpdate ()
