@@ -302,33 +302,28 @@ public class Protocol
 
 	public static string Encrypt(string textToEncrypt)
 	{
-		byte[] MyEncryptionKey = System.Text.ASCIIEncoding.UTF8.GetBytes(encryptionKey);;
-		byte[] KeyArrayBytes = MyEncryptionKey;
-		byte[] Results;
+		byte[] keyBytes = System.Text.ASCIIEncoding.UTF8.GetBytes(encryptionKey);
 		Byte[] toEncryptArray = UTF8Encoding.UTF8.GetBytes(textToEncrypt);
 		TripleDESCryptoServiceProvider tDes = new TripleDESCryptoServiceProvider();
 		tDes.Padding = PaddingMode.PKCS7;
 		tDes.Mode = CipherMode.ECB;
 		MemoryStream memoryStream = new MemoryStream();	
-		CryptoStream cs = new CryptoStream(memoryStream, tDes.CreateEncryptor(MyEncryptionKey, KeyArrayBytes), CryptoStreamMode.Write);
+		CryptoStream cs = new CryptoStream(memoryStream, tDes.CreateEncryptor(keyBytes, keyBytes), CryptoStreamMode.Write);
 		cs.Write(toEncryptArray, 0, toEncryptArray.Length);
 		cs.FlushFinalBlock();
-		Results = memoryStream.ToArray();
-		return Convert.ToBase64String(Results);
+		return Convert.ToBase64String(memoryStream.ToArray());
 	}
 
 	public static string Decrypt(string input){
-		byte[] MyEncryptionKey = System.Text.ASCIIEncoding.UTF8.GetBytes(encryptionKey);;
-		byte[] KeyArrayBytes = MyEncryptionKey;
-		byte[] toEncryptArray = Convert.FromBase64String(input);
+		byte[] keyBytes = System.Text.ASCIIEncoding.UTF8.GetBytes(encryptionKey);
+		byte[] toDecryptArray = Convert.FromBase64String(input);
 		TripleDESCryptoServiceProvider tDes = new TripleDESCryptoServiceProvider();
 		tDes.Padding = PaddingMode.PKCS7;
 		tDes.Mode = CipherMode.ECB;
 		MemoryStream memoryStream = new MemoryStream();	
-		CryptoStream cs = new CryptoStream(memoryStream, tDes.CreateDecryptor(MyEncryptionKey, KeyArrayBytes), CryptoStreamMode.Write);
-		cs.Write(toEncryptArray, 0, toEncryptArray.Length);
+		CryptoStream cs = new CryptoStream(memoryStream, tDes.CreateDecryptor(keyBytes, keyBytes), CryptoStreamMode.Write);
+		cs.Write(toDecryptArray, 0, toDecryptArray.Length);
 		cs.FlushFinalBlock();		
-		string returnStr = Encoding.UTF8.GetString(memoryStream.ToArray());
-		return returnStr;
+		return Encoding.UTF8.GetString(memoryStream.ToArray());
 	}
 }
