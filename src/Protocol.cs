@@ -208,7 +208,7 @@ public class Protocol
 		} else {
 			try {
 				VersionProtocol response = JsonReader.Deserialize<VersionProtocol> (www.text);
-				string[] currentVersionString = "1.1.22".Split('.');
+				string[] currentVersionString = GameManager.version.Split('.');
 				string[] serverVersionString = response.version.Split('.');
 				for(int i = 0 ; i < 3 ; i++){
 					int current = int.Parse(currentVersionString[i]);
