@@ -117,15 +117,15 @@ public class Protocol
 	public UserData LoadLocalPlayerData() {
 		string key = "PlayerData" + GameManager.Instance.PlayerId;
 		if (PlayerPrefs.HasKey (key) && PlayerPrefs.GetString (key) != null) {
-			UserData d = new UserData ();
+			UserData userData = new UserData ();
 			try {
 				string localData = PlayerPrefs.GetString (key);
 				localData = Decrypt (localData);
 				UserData localUserData = JsonReader.Deserialize<UserData> (localData);
 				if (localUserData != null) {
-					d = localUserData;
+					userData = localUserData;
 				}
-				return d;
+				return userData;
 			} catch (Exception e) {
 				GameManager.Log ("LoadLocalPlayerData  Exception = " + e);
 				return null;
