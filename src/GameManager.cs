@@ -1244,7 +1244,7 @@ public class GameManager : MonoBehaviour
 		
 		if(currentTimeBuff != null)
 		{
-			switch ((GameTimeBuffType)currentTimeBuff.buffType) {
+			switch (currentTimeBuff.buffType) {
 			case GameTimeBuffType.ATK:
 				atkBuffAmount = currentTimeBuff.buffAmount;
 				break;
@@ -1268,7 +1268,7 @@ public class GameManager : MonoBehaviour
 			// The attack buff percentages from the time buff and the potion are added together and
 			// applied once to the attack that already includes equipment. For example, 1000 atk
 			// with 20 + 30 gives 1500.
-			ulong up = (ulong)((float)playerStat.atk * ((float)atkBuffAmount * 0.01f));
+			ulong up = (ulong)((float)playerStat.atk * (atkBuffAmount * 0.01f));
 			playerStat.atk += up;
 			playerStat.atkBonus = atkBuffAmount;
 		}
@@ -1408,7 +1408,7 @@ public class GameManager : MonoBehaviour
 			
 			if(currentTimeBuff != null)
 			{
-				switch ((GameTimeBuffType)currentTimeBuff.buffType) {
+				switch (currentTimeBuff.buffType) {
 				case GameTimeBuffType.CREW_ATK:
 					buffAmount += currentTimeBuff.buffAmount;
 					break;
@@ -1451,7 +1451,7 @@ public class GameManager : MonoBehaviour
 
 			// Every attack percentage is applied once to the reinforced attack and rounded. A
 			// total of 0 leaves attack as it is.
-			ulong plus = (ulong)Mathf.Round(atk * (float)(buffAmount * 0.01f));
+			ulong plus = (ulong)Mathf.Round(atk * (buffAmount * 0.01f));
 			stat.atk += plus;
 			stat.atkBonus = buffAmount;
 			stat.coinBonus = coinBuffAmount;
@@ -3483,7 +3483,7 @@ Log("GameManager.SavePlayerData   "+plus);
 	
 	void TestLogin()
 	{
-		loadState = (LoadState)(loadState + 1);
+		loadState = loadState + 1;
 		
 		Invoke("TestLogin", 5);
 	}
@@ -3946,7 +3946,7 @@ Log("GameManager.SavePlayerData   "+plus);
 			return 0;
 		}
 		
-		return (float)(playerData.potionAmount - t) / (float)playerData.potionAmount;
+		return (float)(playerData.potionAmount - t) / playerData.potionAmount;
 	}
 
 	void UsePotion(ShopItemData data)
