@@ -2019,16 +2019,16 @@ Log("GameManager.SavePlayerData   "+plus);
 		{
 			if(isTest)
 			{
-				GPGSManager.Instance.SetNotification(5, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
-				GPGSManager.Instance.SetNotification(10, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
-				GPGSManager.Instance.SetNotification(15, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
+				GPGSManager.Instance.SetNotification(5, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
+				GPGSManager.Instance.SetNotification(10, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
+				GPGSManager.Instance.SetNotification(15, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
 			}
 			
-			// Reminder pushes fire at 20 hours, then 2 and 4 days after that. Random.Range(1, 6)
-			// picks keys 1 to 5, because the upper bound is exclusive.
-			GPGSManager.Instance.SetNotification(72000, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
-			GPGSManager.Instance.SetNotification(72000+86400*2, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
-			GPGSManager.Instance.SetNotification(72000+86400*4, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, 6))));
+			// Reminder pushes fire at 20 hours, then 2 and 4 days after that.
+			// Random.Range(1, pushMessageMax) picks keys 1 to 5, because the upper bound is exclusive.
+			GPGSManager.Instance.SetNotification(72000, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
+			GPGSManager.Instance.SetNotification(72000+86400*2, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
+			GPGSManager.Instance.SetNotification(72000+86400*4, GetText("title"),  GetText(string.Format(pushMessageKey, UnityEngine.Random.Range(1, pushMessageMax))));
 		}
 		
 		// Schedules the "coins full" push for the moment the offline bank would reach its 6-hour
@@ -2434,7 +2434,7 @@ Log("GameManager.SavePlayerData   "+plus);
 		case RewardType.BADGE:
 			return Instance.GetText("badge") + " " + string.Format(Instance.GetText("num"), reward.amount);
 		case RewardType.EQUIP:
-			return Instance.GetText(string.Format("equip_set_name_{0}", reward.rewardValue));
+			return Instance.GetText(string.Format(equipSetName, reward.rewardValue));
 		case RewardType.CREW:
 			CrewData crew = Instance.GetCrewData(reward.rewardValue);
 			return Instance.GetText(crew.name)+ " " + string.Format(Instance.GetText("card_num"), reward.amount);
@@ -2474,7 +2474,7 @@ Log("GameManager.SavePlayerData   "+plus);
 				str += "\n" + Instance.GetText("badge") + " " + string.Format(Instance.GetText("num"), rewards[i].rewardAmount);
 				break;
 			case "4":
-				str += "\n" + Instance.GetText(string.Format("equip_set_name_{0}", rewards[i].rewardValue));
+				str += "\n" + Instance.GetText(string.Format(equipSetName, rewards[i].rewardValue));
 				break;
 			case "5":
 				CrewData crew = Instance.GetCrewData(rewards[i].rewardValue);
