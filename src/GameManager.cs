@@ -505,10 +505,9 @@ public class GameManager : MonoBehaviour
 	
 	public MonsterInfo GetMonsterInfoOverLimit(int stageId, int objId)
 	{
-		// Over-limit stage ids are the level times 100 plus the stage times 10.
-		// removePotionWaitTimeCost (10) is used as that multiplier. For example, level 2, stage 3
-		// gives 230.
-		stageId = (currentOverLimitLevel * 100) + (stageId * GameManager.removePotionWaitTimeCost);
+		// Over-limit stage ids are the level times 100 plus the stage times 10. For example,
+		// level 2, stage 3 gives 230.
+		stageId = (currentOverLimitLevel * 100) + (stageId * 10);
 
 		if(!stageModel.ContainsKey(stageId))
 		{
@@ -2050,9 +2049,9 @@ Log("GameManager.SavePlayerData   "+plus);
 
 				TimeSpan sub = start - now;
 				
-				// minRewardTime (60) is used here as the number of seconds in a minute. The sum is
-				// equal to the whole-second span. For example, 1 h 30 m gives 3600 + 1800 = 5400.
-				int sec = sub.Days * 86400 + sub.Hours * 3600 + sub.Minutes * minRewardTime + sub.Seconds;
+				// The sum is equal to the whole-second span. For example, 1 h 30 m gives
+				// 3600 + 1800 = 5400.
+				int sec = sub.Days * 86400 + sub.Hours * 3600 + sub.Minutes * 60 + sub.Seconds;
 
 				GPGSManager.Instance.SetNotification(sec, GetText("title"),  GetText(timeBuffs[i].pushMessageKey));
 			}
@@ -2082,9 +2081,9 @@ Log("GameManager.SavePlayerData   "+plus);
 		}
 	}
 
-	public string GetMinString(int min)
+	public string GetMinString(int seconds)
 	{
-		return string.Format(GetText("minute"), min / minRewardTime);
+		return string.Format(GetText("minute"), seconds / 60);
 	}
 
 	public string GetHourSecString(int time)
@@ -2481,7 +2480,7 @@ Log("GameManager.SavePlayerData   "+plus);
 				str += "\n" + Instance.GetText(crew.name) + " " + string.Format(Instance.GetText("card_num"), rewards[i].rewardAmount);
 				break;
 			case "6":
-				str += "\n" + string.Format(Instance.GetText("special_auto_scroll"), rewards[i].rewardAmount / GameManager.minRewardTime);
+				str += "\n" + string.Format(Instance.GetText("special_auto_scroll"), rewards[i].rewardAmount / 60);
 				break;
 			default:
 				break;
