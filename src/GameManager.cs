@@ -748,19 +748,19 @@ public class GameManager : MonoBehaviour
 		for(int i = 0; i < crewBuffSetList.Count; i++)
 		{
 			// 활성화여부
-			bool flag = true;
+			bool isActive = true;
 			for(int k = 0; k < crewBuffSetList[i].crew.Count; k++)
 			{
 				// A party buff is active only when every one of its crew members sits in some
 				// slot.
 				if(!playerData.crewSlot.ContainsValue(crewBuffSetList[i].crew[k]))
 				{
-					flag = false;
+					isActive = false;
 					break;
 				}
 			}
 
-			if(flag)
+			if(isActive)
 			{
 				// 세트 완료 업적
 				UpdateQuest(QuestType.PARTY, 0, crewBuffSetList[i].id);
@@ -778,19 +778,19 @@ public class GameManager : MonoBehaviour
 		// Grade 0 means not yet summoned and keeps the suffix "a". Other grades pick the dialogue
 		// suffix for each grade.
 		CrewGrade grade = (CrewGrade)(info == null ? 0 : info.grade);
-		string crew = "a";
+		string gradeChar = "a";
 		switch (grade) {
 		case CrewGrade.BLUE:
-			crew = "b";
+			gradeChar = "b";
 			break;
 		case CrewGrade.ORANGE:
-			crew = "c";
+			gradeChar = "c";
 			break;
 		case CrewGrade.RED:
-			crew = "d";
+			gradeChar = "d";
 			break;
 		case CrewGrade.PURPLE:
-			crew = "e";
+			gradeChar = "e";
 			break;
 		}
 
@@ -811,12 +811,12 @@ public class GameManager : MonoBehaviour
 		// Five memory lines use the grade suffix and the sixth uses the recall line. One missing
 		// key makes memory null, so callers must check for null.
 		for (int m = 0; m < 6; m++) {
-			string str = (m == 5) ? string.Format (crewRecallString, monsterModel[id].name) : string.Format (crewMemoryString, monsterModel[id].name, crew);
-			if (!TEXT.ContainsKey (str)) {
+			string key = (m == 5) ? string.Format (crewRecallString, monsterModel[id].name) : string.Format (crewMemoryString, monsterModel[id].name, gradeChar);
+			if (!TEXT.ContainsKey (key)) {
 				data.memory = null;
 				break;
 			}
-			data.memory [m] = TEXT [str];
+			data.memory [m] = TEXT [key];
 		}
 
 		return data;
@@ -2304,14 +2304,14 @@ Log("GameManager.SavePlayerData   "+plus);
 	// 환생했을 때 획득할 수 있는 지능
 	public int GetRecallBonusBadge(int stage)
 	{
-		int idx = 0;
+		int badge = 0;
 		// recallBonus must be sorted by stage. The badge of the last threshold at or below the
 		// stage is used, and 0 when none is.
 		for(int i = 0; i < recallBonus.Count; i++)
 		{
 			if(recallBonus[i].stage <= stage)
 			{
-				idx = recallBonus[i].badge;
+				badge = recallBonus[i].badge;
 				
 				if(i == recallBonus.Count - 1)
 				{
@@ -2322,7 +2322,7 @@ Log("GameManager.SavePlayerData   "+plus);
 			}
 		}
 		
-		return idx;
+		return badge;
 	}
 
 	// 환생했을 때 획득할 수 있는 코인
@@ -3287,13 +3287,13 @@ Log("GameManager.SavePlayerData   "+plus);
 		{
 			int itemNum = playerData.currentEquip;
 			
-			foreach(KeyValuePair<int, EquipmentData> data2 in equipmentModel)
+			foreach(KeyValuePair<int, EquipmentData> equip in equipmentModel)
 			{
-				int idx = data2.Key / 100;
+				int setId = equip.Key / 100;
 				
-				if(itemNum == idx)
+				if(itemNum == setId)
 				{
-					playerData.currentEquipment.Add(data2.Value.equipType.ToString(), data2.Key);
+					playerData.currentEquipment.Add(equip.Value.equipType.ToString(), equip.Key);
 				}
 			}
 		}
@@ -3302,20 +3302,20 @@ Log("GameManager.SavePlayerData   "+plus);
 		// throws.
 		Dictionary<string, int> updateEquip = new Dictionary<string, int>();
 		
-		foreach(KeyValuePair<string, int> data2 in playerData.currentEquipment)
+		foreach(KeyValuePair<string, int> equip in playerData.currentEquipment)
 		{
 			// Equipped ids missing from the model fall back to the set-1 piece in the same
 			// position, 100 + id % 100.
-			if(!equipmentModel.ContainsKey(data2.Value))
+			if(!equipmentModel.ContainsKey(equip.Value))
 			{
-				int num = data2.Value % 100;
-				updateEquip.Add(data2.Key, 100+num);
+				int num = equip.Value % 100;
+				updateEquip.Add(equip.Key, 100+num);
 			}
 		}
 
-		foreach(KeyValuePair<string, int> data2 in updateEquip)
+		foreach(KeyValuePair<string, int> equip in updateEquip)
 		{
-			playerData.currentEquipment[data2.Key] = data2.Value;
+			playerData.currentEquipment[equip.Key] = equip.Value;
 		}
 
 		// 파티버프확인
@@ -3856,8 +3856,8 @@ Log("GameManager.SavePlayerData   "+plus);
 		Popup popup = UIManager.Instance.GetCurrentPopup();
 		if(popup != null && popup.GetType() == typeof(VenicePopup))
 		{
-			VenicePopup vender = (VenicePopup)popup;
-			vender.ShowRewardData(rewards);
+			VenicePopup venicePopup = (VenicePopup)popup;
+			venicePopup.ShowRewardData(rewards);
 		}
 
 		SavePlayerData();
@@ -4275,11 +4275,11 @@ Log("GameManager.SavePlayerData   "+plus);
 		playerData.freeCoinTime = GetCurrentTime();
 		RewardData reward = new RewardData();
 		int prob = UnityEngine.Random.Range(10, 101);
-		ulong killedCoin = GetMonsterInfo(BattleManager.Instance.currentStageIndex).totalHp;
+		ulong monsterHp = GetMonsterInfo(BattleManager.Instance.currentStageIndex).totalHp;
 
 		reward.type = RewardType.COIN;
 		// Free coins are 10 to 100 percent of the current stage monster's HP.
-		reward.amount = (ulong)(killedCoin * (0.01f * prob));
+		reward.amount = (ulong)(monsterHp * (0.01f * prob));
 		SavePlayerData();
 		return reward;
 	}
