@@ -441,7 +441,7 @@ public class LevelupWindowData {
 }
 
 /// <summary>
-/// Shape of a coin reply where both result and code come as text.
+/// Shape of a coupon reply where both result and code come as text.
 /// </summary>
 public class CouponRequest {
 	public string result;
