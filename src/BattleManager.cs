@@ -882,7 +882,7 @@ public class BattleManager : MonoBehaviour {
     {
         UISpriteAnimation touch = null;
         // Touch effects come from a pool. Each effect returns to it after 0.5 seconds through
-        // AddDisalbeTouch.
+        // AddDisableTouch.
         if(disableTouchSprites.Count > 0)
         {
             touch = disableTouchSprites[0];
@@ -903,11 +903,11 @@ public class BattleManager : MonoBehaviour {
 
         enableTouchSprites.Add(touch);
 
-        StartCoroutine(AddDisalbeTouch(touch));
+        StartCoroutine(AddDisableTouch(touch));
 
         touch.transform.localPosition = pos;
     }
-    IEnumerator AddDisalbeTouch(UISpriteAnimation touch)
+    IEnumerator AddDisableTouch(UISpriteAnimation touch)
     {
         yield return new WaitForSeconds(0.5f);
         touch.gameObject.SetActive(false);
@@ -1281,31 +1281,31 @@ public class BattleManager : MonoBehaviour {
     }
         public void SetSwingEffect(Vector3 pos, Vector3 scale, Vector3 rot, Color color)
     {
-        SwingEffect label = null;
+        SwingEffect effect = null;
         if (disableSwingEffectList.Count > 0)
         {
-            label = disableSwingEffectList[0];
+            effect = disableSwingEffectList[0];
             disableSwingEffectList.RemoveAt(0);
         }
         else
         {
             GameObject obj = (GameObject)UnityEngine.Object.Instantiate(swingObj);
-            label = obj.GetComponent<SwingEffect>();
+            effect = obj.GetComponent<SwingEffect>();
             obj.transform.parent = effectParent;
         }
-        enableSwingEffectList.Add(label);
-        label.Play(scale, rot, pos, color);
+        enableSwingEffectList.Add(effect);
+        effect.Play(scale, rot, pos, color);
     }
 
-    public void SetDisableSwingEffect(SwingEffect label)
+    public void SetDisableSwingEffect(SwingEffect effect)
     {
-        if (enableSwingEffectList.Contains(label))
+        if (enableSwingEffectList.Contains(effect))
         {
-            enableSwingEffectList.Remove(label);
+            enableSwingEffectList.Remove(effect);
         }
-        if (!disableSwingEffectList.Contains(label))
+        if (!disableSwingEffectList.Contains(effect))
         {
-            disableSwingEffectList.Add(label);
+            disableSwingEffectList.Add(effect);
         }
     }
 
@@ -1389,9 +1389,9 @@ public class BattleManager : MonoBehaviour {
     public CardObject cardObject;
     public void DropCard()
     {
-        float cardProbablity = UnityEngine.Random.Range(0f, 1f);
+        float cardProbability = UnityEngine.Random.Range(0f, 1f);
         // Inside the tutorial the random roll is replaced, and the card drops only on stage 1.
-        bool isDrop = cardProbablity < currentMonsterInfo.drop;
+        bool isDrop = cardProbability < currentMonsterInfo.drop;
         if (TutorialManager.Instance != null)
         {
             isDrop = currentStageIndex == 1;
