@@ -857,9 +857,8 @@ public class BattleManager : MonoBehaviour {
         {
             return;
         }
-        Vector3 touchPos = Vector3.zero;
         // Reads touch 0 directly, so this must be called only while a touch is active.
-        touchPos = (Vector3)Input.GetTouch(0).position;
+        Vector3 touchPos = (Vector3)Input.GetTouch(0).position;
 
         // The touch is moved to screen-centred coordinates before it is scaled to UI units.
         touchPos = new Vector3(touchPos.x - Screen.width / 2f, touchPos.y - Screen.height / 2f, 0);
@@ -890,7 +889,7 @@ public class BattleManager : MonoBehaviour {
         }
         if(touch == null)
         {
-            GameObject obj = (GameObject)UnityEngine.Object.Instantiate(touchObj);
+            GameObject obj = UnityEngine.Object.Instantiate(touchObj);
             obj.transform.parent = touchObj.transform.parent;
             
             touch = obj.GetComponent<UISpriteAnimation>();
@@ -1253,7 +1252,7 @@ public class BattleManager : MonoBehaviour {
         }
         else
         {
-            GameObject obj = (GameObject)UnityEngine.Object.Instantiate(damageObj);
+            GameObject obj = UnityEngine.Object.Instantiate(damageObj);
             label = obj.GetComponent<DamageLabel>();
             obj.transform.parent = damageParent;
             obj.transform.localScale = Vector3.one;
@@ -1289,7 +1288,7 @@ public class BattleManager : MonoBehaviour {
         }
         else
         {
-            GameObject obj = (GameObject)UnityEngine.Object.Instantiate(swingObj);
+            GameObject obj = UnityEngine.Object.Instantiate(swingObj);
             effect = obj.GetComponent<SwingEffect>();
             obj.transform.parent = effectParent;
         }
@@ -1340,7 +1339,7 @@ public class BattleManager : MonoBehaviour {
             
             if (CoinObj == null)
             {
-                GameObject obj = (GameObject)Instantiate(coinResource);
+                GameObject obj = Instantiate(coinResource);
                 CoinObj = obj.GetComponent<CoinObject>();
                 obj.transform.parent = coinParent;
                 obj.transform.localScale = Vector3.one;
@@ -1367,7 +1366,7 @@ public class BattleManager : MonoBehaviour {
 
             if (CoinObj == null)
             {
-                GameObject obj = (GameObject)Instantiate(coinResource);
+                GameObject obj = Instantiate(coinResource);
                 CoinObj = obj.GetComponent<CoinObject>();
                 obj.transform.parent = coinParent;
                 obj.transform.localScale = Vector3.one;
@@ -1785,9 +1784,7 @@ public class BattleManager : MonoBehaviour {
         // UseAutoScroll is polled once a second. When it returns false, auto and fever both end.
         if(GameManager.Instance.UseAutoScroll())
         {
-            string text = GameManager.Instance.GetAutoRemainLabel();
-
-            autoRemainLabel.text = text;
+            autoRemainLabel.text = GameManager.Instance.GetAutoRemainLabel();
             Invoke("TickAutoRemain", 1f);
         }
         else
@@ -1929,7 +1926,7 @@ public class BattleManager : MonoBehaviour {
 
             if (CoinObj == null)
             {
-                GameObject obj = (GameObject)Instantiate(coinResource);
+                GameObject obj = Instantiate(coinResource);
                 CoinObj = obj.GetComponent<CoinObject>();
                 obj.transform.parent = coinParent;
                 obj.transform.localScale = Vector3.one;
@@ -1952,7 +1949,7 @@ public class BattleManager : MonoBehaviour {
 
             if (CoinObj == null)
             {
-                GameObject obj = (GameObject)Instantiate(coinResource);
+                GameObject obj = Instantiate(coinResource);
                 CoinObj = obj.GetComponent<CoinObject>();
                 obj.transform.parent = coinParent;
                 obj.transform.localScale = Vector3.one;
@@ -1976,7 +1973,7 @@ public class BattleManager : MonoBehaviour {
 
             if (gemObj == null)
             {
-                GameObject obj = (GameObject)Instantiate(coinResource);
+                GameObject obj = Instantiate(coinResource);
                 gemObj = obj.GetComponent<CoinObject>();
                 obj.transform.parent = coinParent;
                 obj.transform.localScale = Vector3.one;

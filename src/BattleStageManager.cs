@@ -45,7 +45,7 @@ public class BattleStageManager : MonoBehaviour
     public CrewCharacter LoadCrew(int idx, CrewData crew)
     {
         var crewPrefab = Resources.Load(crew.path) as GameObject;
-        var obj = Instantiate(crewPrefab) as GameObject;
+        var obj = Instantiate(crewPrefab);
         
         obj.transform.parent = crewStageData[idx].parent;
         obj.transform.localScale = transformScale;
@@ -130,7 +130,7 @@ public class BattleStageManager : MonoBehaviour
             MonsterInfo info = GameManager.Instance.GetMonsterInfo(i);
 
             var monsterPrefab = Resources.Load(info.path) as GameObject;
-            var obj = Instantiate(monsterPrefab) as GameObject;
+            var obj = Instantiate(monsterPrefab);
 
             var monster = obj.GetComponent<MonsterCharacter>();
             monster.monsterId = info.id;
@@ -232,7 +232,7 @@ public class BattleStageManager : MonoBehaviour
 
         for(int i = 1; i <= 10; i++)
         {
-            var obj = Instantiate(monsterPrefab) as GameObject;
+            var obj = Instantiate(monsterPrefab);
             monsters.Add(i, obj.GetComponent<MonsterCharacter>());
         }
     }
