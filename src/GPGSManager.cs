@@ -45,7 +45,7 @@ public class GPGSManager : MonoBehaviour {
 
 		GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
 		GooglePlayManager.ActionAchievementsLoaded += OnAchievementsLoaded;
-		GooglePlayManager.ActionScoreSubmited += OnScoreSbumitted;
+		GooglePlayManager.ActionScoreSubmited += OnScoreSubmitted;
 	}
 
 	public void ConnectService() {
@@ -71,7 +71,7 @@ public class GPGSManager : MonoBehaviour {
 		GooglePlayConnection.ActionConnectionResultReceived -= OnConnectionResult;
 
 		if(!SA_Singleton<GooglePlayManager>.IsDestroyed) {
-			GooglePlayManager.ActionScoreSubmited -= OnScoreSbumitted;
+			GooglePlayManager.ActionScoreSubmited -= OnScoreSubmitted;
 			GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
 			GooglePlayManager.ActionAchievementsLoaded -= OnAchievementsLoaded;
 		}
@@ -102,15 +102,15 @@ public class GPGSManager : MonoBehaviour {
 	public void SubmitScoreRecall(int recall) {
 	}
 
-	void ActionScoreRequestReceived (GooglePlayResult obj)
+	void ActionScoreRequestReceived (GooglePlayResult result)
 	{
-		GameManager.Log("ActionScoreRequestReceivedCoin  " + obj.IsSucceeded);
+		GameManager.Log("ActionScoreRequestReceivedCoin  " + result.IsSucceeded);
 
 		GooglePlayManager.ActionScoresListLoaded -= ActionScoreRequestReceived;
 		stageLeaderboard = GooglePlayManager.Instance.GetLeaderBoard(LB_ID_STAGE);
 		UIManager.Instance.CloseLoading();
 		
-		if(obj.IsSucceeded) {
+		if(result.IsSucceeded) {
 			UIManager.Instance.OpenPopup("ranking");
 		}
 	}
@@ -119,7 +119,7 @@ public class GPGSManager : MonoBehaviour {
 		GooglePlayManager.Instance.SubmitScoreById(LB_ID_STAGE, stage);
 	}
 	
-	void OnScoreSbumitted (GP_LeaderboardResult result)
+	void OnScoreSubmitted (GP_LeaderboardResult result)
 	{
 		GameManager.Log("OnScoreSbumitted  " + result.IsSucceeded + " // " + result.Message + "//" + result.Response.ToString());
 		LoadScore();
@@ -169,7 +169,7 @@ public class GPGSManager : MonoBehaviour {
 		GooglePlayManager.Instance.ResetAllAchievements();
 	}
 
-	void OnAchievmnetsLoadedInfoListner(GooglePlayResult res) {
+	void OnAchievementsLoadedInfoListener(GooglePlayResult res) {
 		GameManager.Log ("OnAchievementsLoadedInfoListener  " + res.Message);
 	}
 	
