@@ -15,7 +15,7 @@ public class UnicornManager : MonoBehaviour {
 		// OnVideoFinished.
 		AdColony.OnVideoFinished = OnVideoFinished;
 
-		AdColony.Configure("version:1.1.22,store:google", "ADCOLONY_APP_ID", "ADCOLONY_ZONE_DEFAULT", "ADCOLONY_ZONE_AUTO_ATTACK", "ADCOLONY_ZONE_BOX_COIN", "ADCOLONY_ZONE_BOX_GEM", "ADCOLONY_ZONE_FAIRY_COIN" );
+		AdColony.Configure("version:" + GameManager.version + ",store:google", "ADCOLONY_APP_ID", "ADCOLONY_ZONE_DEFAULT", "ADCOLONY_ZONE_AUTO_ATTACK", "ADCOLONY_ZONE_BOX_COIN", "ADCOLONY_ZONE_BOX_GEM", "ADCOLONY_ZONE_FAIRY_COIN" );
 
 		if(Advertisement.isSupported) {
 			Advertisement.Initialize("UNITY_ADS_GAME_ID", GameManager.Instance.isTest);
