@@ -707,8 +707,7 @@ public class BattleManager : MonoBehaviour {
             {
                 Destroy(currentBackgroundObj.gameObject);
             }
-            GameObject bgObj = Instantiate(Resources.Load("Prefabs/bg_new/bg" + currentBackgroundId.ToString())) as GameObject;
-            currentBackgroundObj = bgObj;
+            currentBackgroundObj = Instantiate(Resources.Load("Prefabs/bg_new/bg" + currentBackgroundId.ToString())) as GameObject;
             currentBackgroundObj.transform.parent = stageTransform;
             currentBackgroundObj.transform.localScale = Vector3.one;
             currentBackgroundObj.transform.localPosition = Vector3.zero;
