@@ -5,7 +5,7 @@ public class HPObject : MonoBehaviour {
 	public UISprite frame;
 	public UISprite bar;
 
-	private Tweener tweener, tweener1, tweener2;
+	private Tweener fillTweener, frameFadeTweener, barFadeTweener;
 
 	/// <summary>
 	/// Shows the bar at full opacity and tweens the fill; it hides itself two seconds after the
@@ -14,13 +14,13 @@ public class HPObject : MonoBehaviour {
 	public void SetHP(long total, long current) {
 		// Kill with complete so an interrupted fill snaps to its previous target before the new
 		// tween starts.
-		if (tweener != null)
-			tweener.Kill (true);
+		if (fillTweener != null)
+			fillTweener.Kill (true);
 
-		if (tweener1 != null)
-			tweener1.Kill ();
-		if (tweener2 != null)
-			tweener2.Kill ();
+		if (frameFadeTweener != null)
+			frameFadeTweener.Kill ();
+		if (barFadeTweener != null)
+			barFadeTweener.Kill ();
 
 		gameObject.SetActive (true);
 		CancelInvoke ("FadeOut");
@@ -30,14 +30,14 @@ public class HPObject : MonoBehaviour {
 		Invoke ("FadeOut", 2.0f);
 
 		// A total of zero gives a non-finite fill.
-		float fill = (float)(current) / (float)(total);
-		tweener = DOTween.To (() => bar.fillAmount, x => bar.fillAmount = x, fill, 0.4f);
+		float fill = (float)current / total;
+		fillTweener = DOTween.To (() => bar.fillAmount, x => bar.fillAmount = x, fill, 0.4f);
 	}
 
 	void FadeOut() {
-		tweener1 = DOTween.To (() => frame.alpha, x => frame.alpha = x, 0f, 0.2f).OnComplete(()=>{
+		frameFadeTweener = DOTween.To (() => frame.alpha, x => frame.alpha = x, 0f, 0.2f).OnComplete(()=>{
 			this.gameObject.SetActive(false);
 		});
-		tweener2 = DOTween.To (() => bar.alpha, x => bar.alpha = x, 0f, 0.2f);
+		barFadeTweener = DOTween.To (() => bar.alpha, x => bar.alpha = x, 0f, 0.2f);
 	}
 }
