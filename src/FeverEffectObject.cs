@@ -13,19 +13,19 @@ public class FeverEffectObject : MonoBehaviour {
 
     private Vector3 startPos;
 
-    Tweener tweener1;
-    Tweener tweener2;
-    Tweener tweener3;
+    Tweener riseTweener;
+    Tweener scaleYTweener;
+    Tweener scaleXTweener;
 
     public void StartTween() {
-        if(tweener1 != null) {
-            tweener1.Kill(false);
+        if(riseTweener != null) {
+            riseTweener.Kill(false);
         }
-        if(tweener2 != null) {
-            tweener2.Kill(false);
+        if(scaleYTweener != null) {
+            scaleYTweener.Kill(false);
         }
-        if(tweener3 != null) {
-            tweener3.Kill(false);
+        if(scaleXTweener != null) {
+            scaleXTweener.Kill(false);
         }
         // The object is flattened to zero height until RepeatTween runs after delay seconds.
         transform.localScale = new Vector3(1, 0, 1);
@@ -45,14 +45,14 @@ public class FeverEffectObject : MonoBehaviour {
     public void OverTween() {
         CancelInvoke("RepeatTween");
 
-        if(tweener1 != null) {
-            tweener1.Kill(false);
+        if(riseTweener != null) {
+            riseTweener.Kill(false);
         }
-        if(tweener2 != null) {
-            tweener2.Kill(false);
+        if(scaleYTweener != null) {
+            scaleYTweener.Kill(false);
         }
-        if(tweener3 != null) {
-            tweener3.Kill(false);
+        if(scaleXTweener != null) {
+            scaleXTweener.Kill(false);
         }
     }
 
@@ -65,12 +65,12 @@ public class FeverEffectObject : MonoBehaviour {
 
         transform.localPosition = startPos;
         transform.localScale = new Vector3(1, 0, 1);
-        tweener1 = transform.DOLocalMoveY(2.0f, duration).SetRelative(true).OnComplete(() => RepeatTween());
-        tweener2 = transform.DOScaleY(1, duration * 0.9f).SetEase(Ease.Linear);
+        riseTweener = transform.DOLocalMoveY(2.0f, duration).SetRelative(true).OnComplete(() => RepeatTween());
+        scaleYTweener = transform.DOScaleY(1, duration * 0.9f).SetEase(Ease.Linear);
         // The three X-scale phases each last 0.3 × 0.7 = 0.21 s, 0.63 s in all, which fits inside
         // the 0.7 s rise.
-        tweener3 = transform.DOScaleX(0, duration * 0.3f).SetEase(Ease.InCirc).OnComplete(() => 
-            tweener3 = transform.DOScaleX(1, duration * 0.3f).SetEase(Ease.OutCirc).OnComplete(() =>
-                    tweener3 = transform.DOScaleX(0, duration * 0.3f).SetEase(Ease.InCirc)));
+        scaleXTweener = transform.DOScaleX(0, duration * 0.3f).SetEase(Ease.InCirc).OnComplete(() => 
+            scaleXTweener = transform.DOScaleX(1, duration * 0.3f).SetEase(Ease.OutCirc).OnComplete(() =>
+                    scaleXTweener = transform.DOScaleX(0, duration * 0.3f).SetEase(Ease.InCirc)));
     }
 }

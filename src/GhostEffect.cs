@@ -9,7 +9,7 @@ public class GhostEffect : MonoBehaviour {
 	private Vector3 startPos;
 	public UISprite sprite;
 
-	private Tweener tweener1, tweener2, tweener3;
+	private Tweener fadeTweener, riseTweener, swayTweener;
 	public float raiseHeight = 300f;
 	public float moveX = 50f;
 	public float duration = 2.0f;
@@ -21,12 +21,12 @@ public class GhostEffect : MonoBehaviour {
 	}
 
 	public void Play() {
-		if (tweener1 != null)
-			tweener1.Kill ();
-		if (tweener2 != null)
-			tweener2.Kill ();
-		if (tweener3 != null)
-			tweener3.Kill ();
+		if (fadeTweener != null)
+			fadeTweener.Kill ();
+		if (riseTweener != null)
+			riseTweener.Kill ();
+		if (swayTweener != null)
+			swayTweener.Kill ();
 
 		this.transform.localPosition = startPos;
 		this.gameObject.SetActive (true);
@@ -35,20 +35,20 @@ public class GhostEffect : MonoBehaviour {
 
 		// Alpha timing over duration: 30% fade in, 40% hold, 30% fade out, so the hide lands when
 		// the rise ends.
-		tweener1 = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, duration * 0.3f).OnComplete (()=>{
-			tweener1 = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, duration * 0.3f).SetDelay(duration * 0.4f).OnComplete(()=>{
+		fadeTweener = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, duration * 0.3f).OnComplete (()=>{
+			fadeTweener = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, duration * 0.3f).SetDelay(duration * 0.4f).OnComplete(()=>{
 				this.gameObject.SetActive(false);
 			});
 		});
-		tweener2 = transform.DOLocalMoveY (startPos.y + raiseHeight, duration).SetEase (Ease.Linear);
+		riseTweener = transform.DOLocalMoveY (startPos.y + raiseHeight, duration).SetEase (Ease.Linear);
 		// Sway segments sum to duration (0.1 + 4 x 0.2 + 0.1) and start and end at half amplitude,
 		// so X returns to zero.
-		tweener3 = transform.DOLocalMoveX (moveX * 0.5f, duration * 0.1f).SetRelative (true).SetEase (Ease.Linear).OnComplete (()=>{
-			tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
-				tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
-					tweener3 = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
-						tweener3 = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
-							tweener3 = transform.DOLocalMoveX(-moveX * 0.5f, duration * 0.1f).SetRelative(true).SetEase(Ease.Linear);
+		swayTweener = transform.DOLocalMoveX (moveX * 0.5f, duration * 0.1f).SetRelative (true).SetEase (Ease.Linear).OnComplete (()=>{
+			swayTweener = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+				swayTweener = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+					swayTweener = transform.DOLocalMoveX(-moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+						swayTweener = transform.DOLocalMoveX(moveX, duration * 0.2f).SetRelative(true).SetEase(Ease.Linear).OnComplete(()=>{
+							swayTweener = transform.DOLocalMoveX(-moveX * 0.5f, duration * 0.1f).SetRelative(true).SetEase(Ease.Linear);
 						});
 					});
 				});

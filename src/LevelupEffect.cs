@@ -11,7 +11,7 @@ public class LevelupEffect : MonoBehaviour {
 	public UISprite lightSprite1, lightSprite2;
 	public Transform lightTransform;
 
-	private Tweener tween1, tween2, tween3, tween4, tween5, tween6;
+	private Tweener fadeInTween, light1Tween, light2Tween, lightRotTween, fadeOutTween, haloTween;
 
 	// Use this for initialization
 	void Start () {
@@ -25,18 +25,18 @@ public class LevelupEffect : MonoBehaviour {
 	void Init() {
 		GameManager.Instance.KillTween (transform);
 
-		if (tween1 != null)
-			tween1.Kill ();
-		if (tween2 != null)
-			tween2.Kill ();
-		if (tween3 != null)
-			tween3.Kill ();
-		if (tween4 != null)
-			tween4.Kill ();
-		if (tween5 != null)
-			tween5.Kill ();
-		if (tween6 != null)
-			tween6.Kill ();
+		if (fadeInTween != null)
+			fadeInTween.Kill ();
+		if (light1Tween != null)
+			light1Tween.Kill ();
+		if (light2Tween != null)
+			light2Tween.Kill ();
+		if (lightRotTween != null)
+			lightRotTween.Kill ();
+		if (fadeOutTween != null)
+			fadeOutTween.Kill ();
+		if (haloTween != null)
+			haloTween.Kill ();
 	}
 
 	public void PlayEffect(int level) {
@@ -48,7 +48,7 @@ public class LevelupEffect : MonoBehaviour {
 
 		sprite.alpha = 0f;
 		// The rise tween is not stored; Init clears it through KillTween on this transform.
-		tween1 = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, 0.5f);
+		fadeInTween = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 1f, 0.5f);
 	
 		SpinHalo ();
 
@@ -58,15 +58,15 @@ public class LevelupEffect : MonoBehaviour {
 		// The light flashes, ray rotation and final fade only begin once the rise ends; the fade
 		// hides the object after a one second delay.
 		transform.DOLocalMoveY (startPos.y + raiseHeight, 1f).SetEase (Ease.OutCirc).OnComplete (()=>{
-			tween2 = DOTween.To (() => lightSprite1.alpha, x => lightSprite1.alpha = x, 1f, 0.3f).SetEase(Ease.OutCirc).OnComplete(()=>{
-				tween2 = DOTween.To (() => lightSprite1.alpha, x => lightSprite1.alpha = x, 0f, 0.3f).SetEase(Ease.InCirc);
+			light1Tween = DOTween.To (() => lightSprite1.alpha, x => lightSprite1.alpha = x, 1f, 0.3f).SetEase(Ease.OutCirc).OnComplete(()=>{
+				light1Tween = DOTween.To (() => lightSprite1.alpha, x => lightSprite1.alpha = x, 0f, 0.3f).SetEase(Ease.InCirc);
 			});
-			tween3 = DOTween.To (() => lightSprite2.alpha, x => lightSprite2.alpha = x, 1f, 0.3f).SetEase(Ease.InCirc).OnComplete(()=>{
-				tween3 = DOTween.To (() => lightSprite2.alpha, x => lightSprite2.alpha = x, 0f, 0.3f).SetEase(Ease.InCirc);
+			light2Tween = DOTween.To (() => lightSprite2.alpha, x => lightSprite2.alpha = x, 1f, 0.3f).SetEase(Ease.InCirc).OnComplete(()=>{
+				light2Tween = DOTween.To (() => lightSprite2.alpha, x => lightSprite2.alpha = x, 0f, 0.3f).SetEase(Ease.InCirc);
 			});
 
-			tween4 = DOTween.To(()=>lightTransform.localEulerAngles, x=>lightTransform.localEulerAngles = x, new Vector3(0, 0, -20f), 0.6f).SetEase(Ease.Linear);
-			tween5 = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, 1f).SetDelay (1f).OnComplete(()=>{
+			lightRotTween = DOTween.To(()=>lightTransform.localEulerAngles, x=>lightTransform.localEulerAngles = x, new Vector3(0, 0, -20f), 0.6f).SetEase(Ease.Linear);
+			fadeOutTween = DOTween.To (() => sprite.alpha, x => sprite.alpha = x, 0f, 1f).SetDelay (1f).OnComplete(()=>{
 				this.gameObject.SetActive(false);
 			});
 		});
@@ -81,7 +81,7 @@ public class LevelupEffect : MonoBehaviour {
 			return;
 
 		haloTransform.localEulerAngles = Vector3.zero;
-		tween6 = DOTween.To (() => haloTransform.localEulerAngles, x => haloTransform.localEulerAngles = x, new Vector3 (0, 0, -360f), 12.0f).SetEase (Ease.Linear).OnComplete (()=>{
+		haloTween = DOTween.To (() => haloTransform.localEulerAngles, x => haloTransform.localEulerAngles = x, new Vector3 (0, 0, -360f), 12.0f).SetEase (Ease.Linear).OnComplete (()=>{
 			SpinHalo();
 		});
 	}

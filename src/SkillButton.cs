@@ -24,7 +24,7 @@ public class SkillButton : MonoBehaviour {
 
     public UISprite levelupSprite1, levelupSprite2;
 
-	private Tweener tweener1, tweener2;
+	private Tweener flashTweener, blinkTweener;
 
     public void Reset()
     {
@@ -142,7 +142,7 @@ public class SkillButton : MonoBehaviour {
     {
 		// The cooldown clock pauses during the level-up flash, so the ready state is not shown
 		// over it.
-		if (tweener1 != null || tweener2 != null)
+		if (flashTweener != null || blinkTweener != null)
 			return;
 
         if (!isEnable)
@@ -186,10 +186,10 @@ public class SkillButton : MonoBehaviour {
 		// The scale tween is not stored, so it is killed via the transform before replaying.
 		GameManager.Instance.KillTween (levelupSprite2.transform);
 		
-		if (tweener1 != null)
-			tweener1.Kill ();
-		if (tweener2 != null)
-			tweener2.Kill ();
+		if (flashTweener != null)
+			flashTweener.Kill ();
+		if (blinkTweener != null)
+			blinkTweener.Kill ();
 		
 		levelupSprite1.gameObject.SetActive (true); 
 		levelupSprite1.alpha = 1f;
@@ -197,18 +197,18 @@ public class SkillButton : MonoBehaviour {
 		levelupSprite2.alpha = 1f;
 		levelupSprite2.transform.localScale = Vector3.zero;
 		
-		tweener1 = DOTween.To (()=>levelupSprite1.alpha, x=>levelupSprite1.alpha = x, 0f, 0.3f).OnComplete (() => {
+		flashTweener = DOTween.To (()=>levelupSprite1.alpha, x=>levelupSprite1.alpha = x, 0f, 0.3f).OnComplete (() => {
 			levelupSprite1.gameObject.SetActive(false);
-			tweener1 = null;
+			flashTweener = null;
 		});
 		levelupSprite2.transform.DOScale (1f, 0.3f).OnComplete (()=>{
-			tweener2 = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.05f).OnComplete(()=>{
-				tweener2 = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 1f, 0.05f).OnComplete(()=>{
-					tweener2 = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.05f).OnComplete(()=>{
-						tweener2 = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 1f, 0.05f).OnComplete(()=>{
-							tweener2 = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.1f).OnComplete(()=>{
+			blinkTweener = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.05f).OnComplete(()=>{
+				blinkTweener = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 1f, 0.05f).OnComplete(()=>{
+					blinkTweener = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.05f).OnComplete(()=>{
+						blinkTweener = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 1f, 0.05f).OnComplete(()=>{
+							blinkTweener = DOTween.To(()=> levelupSprite2.alpha, x=>levelupSprite2.alpha = x, 0f, 0.1f).OnComplete(()=>{
 								levelupSprite2.gameObject.SetActive(false);
-								tweener2 = null;
+								blinkTweener = null;
 							});
 						});
 					});
