@@ -37,8 +37,8 @@ public class BackgroundScroll : MonoBehaviour {
 
 		// Layer x follows camera offset scaled by speed over 6; obj2 sits one gap to the right of
 		// obj1.
-		float pos1 = ((float)idx)*gap + (camTransform.localPosition.x - startPos) * rate * speed;
-		float pos2 = ((float)(idx+1))*gap + (camTransform.localPosition.x - startPos) * rate * speed;
+		float pos1 = idx*gap + (camTransform.localPosition.x - startPos) * rate * speed;
+		float pos2 = (idx+1)*gap + (camTransform.localPosition.x - startPos) * rate * speed;
 
 		obj1.transform.localPosition = new Vector3 (pos1, defaultPos.y, defaultPos.z);
 		obj2.transform.localPosition = new Vector3 (pos2, defaultPos.y, defaultPos.z);

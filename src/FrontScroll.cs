@@ -28,11 +28,11 @@ public class FrontScroll : BackgroundScroll {
         // With the default maxCount of 3, each parent gets 3 copies, so 6 in total.
         for (int i = 0; i < maxCount; ++i)
         {
-            GameObject tmp = GameObject.Instantiate(obj) as GameObject;
-            tmp.transform.parent = parent;
-            tmp.transform.localScale = new Vector3(Random.Range(sizeMin.x, sizeMax.x), Random.Range(sizeMin.y, sizeMax.y), 1);
-            tmp.transform.localPosition = new Vector3(Random.Range(posMin.x, posMax.x), Random.Range(posMin.y, posMax.y), 1);
-            tmp.SetActive(true);
+            GameObject copy = GameObject.Instantiate(obj);
+            copy.transform.parent = parent;
+            copy.transform.localScale = new Vector3(Random.Range(sizeMin.x, sizeMax.x), Random.Range(sizeMin.y, sizeMax.y), 1);
+            copy.transform.localPosition = new Vector3(Random.Range(posMin.x, posMax.x), Random.Range(posMin.y, posMax.y), 1);
+            copy.SetActive(true);
         }
     }
 }
