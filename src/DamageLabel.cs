@@ -49,7 +49,7 @@ public class DamageLabel : MonoBehaviour
 
         transform.localPosition = pos;
         // Critical hits get a two-line label with a banner above the number.
-        label.text = (type == DamageLabelType.CRITICAL) ? "CRITICAL!!\n" + damage.ToString() : "" + damage.ToString();
+        label.text = (type == DamageLabelType.CRITICAL) ? "CRITICAL!!\n" + damage.ToString() : damage.ToString();
         transform.localScale = new Vector3(initScale, initScale, 1);
 
         DOTween.To(() => transform.localScale, (x) =>
