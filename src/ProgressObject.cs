@@ -64,7 +64,7 @@ public class ProgressObject : MonoBehaviour {
             // and so on; every 10th stage is marked as a boss.
             for (int i = 0, j = target - 1; i < obj.Length; i++, j++)
             {
-                obj[i].SetData(j, j <= currentClear,j % 10 == 0);
+                obj[i].SetData(j, j <= currentClear,j % BattleManager.bossStage == 0);
             }
             tr.localPosition = Vector3.zero;
         }
@@ -72,7 +72,7 @@ public class ProgressObject : MonoBehaviour {
         {
             for (int i = 0, j = target - (obj.Length - 2); i < obj.Length; i++, j++)
             {
-                obj[i].SetData(j, j <= currentClear, j % 10 == 0);
+                obj[i].SetData(j, j <= currentClear, j % BattleManager.bossStage == 0);
             }
             tr.localPosition = new Vector3(-(obj.Length-3) * objGap, 0, 0);
         }
