@@ -10,7 +10,7 @@ public class PlayerSkillFlyObject : MonoBehaviour {
 	public UI2DSpriteAnimation smokeAni2;
 	
 	private float initDuration = 0.2f;
-	private float initDisatance = 1;
+	private float initDistance = 1;
 
 	private ulong atk;
 	public float daggerInitDuration = 0.3f;
@@ -65,7 +65,7 @@ public class PlayerSkillFlyObject : MonoBehaviour {
 
 	void InitAnimation()
 	{
-		transform.DOLocalMoveX(initDisatance, initDuration).SetRelative().OnComplete(()=>{
+		transform.DOLocalMoveX(initDistance, initDuration).SetRelative().OnComplete(()=>{
 			initAni.ResetToBeginning();
 			initAni.Play();
 			flyRenderer.gameObject.SetActive(true);
@@ -96,10 +96,10 @@ public class PlayerSkillFlyObject : MonoBehaviour {
 			// Horizontal hover stops once flight starts, since the root tween takes over the
 			// motion.
 			if(isStartFly || isCompleteFly) return;
-			float move = Random.Range(0,2) == 0 ? pluffyMove.x : -pluffyMove.x;
-			pluffyTweener = flyRenderer.transform.DOLocalMoveX(move, pluffyDuration.x).SetDelay(Random.Range(0f, 0.1f)).SetRelative().OnComplete(()=>{
+			float offset = Random.Range(0,2) == 0 ? pluffyMove.x : -pluffyMove.x;
+			pluffyTweener = flyRenderer.transform.DOLocalMoveX(offset, pluffyDuration.x).SetDelay(Random.Range(0f, 0.1f)).SetRelative().OnComplete(()=>{
 				if(isStartFly || isCompleteFly) return;
-				pluffyTweener = flyRenderer.transform.DOLocalMoveX(-move, pluffyDuration.x).SetRelative().OnComplete(()=>{
+				pluffyTweener = flyRenderer.transform.DOLocalMoveX(-offset, pluffyDuration.x).SetRelative().OnComplete(()=>{
 					PluffyX();
 				});
 			});
@@ -110,12 +110,12 @@ public class PlayerSkillFlyObject : MonoBehaviour {
 		if(pluffyMove.y > 0)
 		{
 			if(isCompleteFly) return;
-			float move = Random.Range(0,2) == 0 ? pluffyMove.y : -pluffyMove.y;
+			float offset = Random.Range(0,2) == 0 ? pluffyMove.y : -pluffyMove.y;
 			// During flight the vertical wobble doubles in size and runs at a fifth of the
 			// duration, for example 0.5 s becomes 0.1 s.
-			pluffyTweenerY = flyRenderer.transform.DOLocalMoveY(isStartFly ? (move * 2) : move, isStartFly ? (pluffyDuration.y * 0.2f) : pluffyDuration.y).SetDelay(Random.Range(0f, 0.1f)).SetRelative().OnComplete(()=>{
+			pluffyTweenerY = flyRenderer.transform.DOLocalMoveY(isStartFly ? (offset * 2) : offset, isStartFly ? (pluffyDuration.y * 0.2f) : pluffyDuration.y).SetDelay(Random.Range(0f, 0.1f)).SetRelative().OnComplete(()=>{
 				if(isCompleteFly) return;
-				pluffyTweenerY = flyRenderer.transform.DOLocalMoveY(isStartFly ? (-move * 2) : -move, isStartFly ? (pluffyDuration.y * 0.2f) : pluffyDuration.y).SetRelative().OnComplete(()=>{
+				pluffyTweenerY = flyRenderer.transform.DOLocalMoveY(isStartFly ? (-offset * 2) : -offset, isStartFly ? (pluffyDuration.y * 0.2f) : pluffyDuration.y).SetRelative().OnComplete(()=>{
 					PluffyY();
 				});
 			});
