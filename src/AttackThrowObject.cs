@@ -22,7 +22,7 @@ public class AttackThrowObject : MonoBehaviour {
 		gameObject.SetActive(true);
 		Vector2 from2d = new Vector2(from.x, from.y);
 		Vector2 to2d = new Vector2(to.x, to.y);
-		Vector2 vec = to2d - from2d;
+		Vector2 direction = to2d - from2d;
 		// A positive spin rotates the height child instead, so the root keeps no facing angle.
 		if(spin > 0) 
 		{
@@ -31,14 +31,14 @@ public class AttackThrowObject : MonoBehaviour {
 		}
 		else {
 			float rotAngle = 0;
-			if(vec.x > 0)
+			if(direction.x > 0)
 			{
 				// Atan2(x, y) is measured from the up axis, so a target straight right (1,0) gives
 				// 90 - 90 = 0 degrees.
-				rotAngle = 90f - (Mathf.Atan2(vec.x, vec.y) * 180f/Mathf.PI);
+				rotAngle = 90f - (Mathf.Atan2(direction.x, direction.y) * 180f/Mathf.PI);
 			}
 			else {
-				rotAngle = -90 - (Mathf.Atan2(vec.x, vec.y) * 180f/Mathf.PI);
+				rotAngle = -90 - (Mathf.Atan2(direction.x, direction.y) * 180f/Mathf.PI);
 			}
 			transform.localEulerAngles = new Vector3(0, 0, rotAngle);
 		}

@@ -29,9 +29,9 @@ public class CardObject : MonoBehaviour {
 
 		characterTexture.mainTexture = texture;
 
-		float d = Random.Range(0f, 0.1f);
+		float delay = Random.Range(0f, 0.1f);
 
-		Drop(d, pos);
+		Drop(delay, pos);
 	}
 
 	void Drop(float delay, Vector3 pos) {

@@ -33,14 +33,14 @@ public class FairyObject : MonoBehaviour {
 		CancelInvoke("NextPosition");
         gameObject.SetActive(true);
         currentShowCount = 0;
-        int ran = Random.Range(0, showPositions.Length);
-        transform.localPosition = showPositions[ran];
+        int posIndex = Random.Range(0, showPositions.Length);
+        transform.localPosition = showPositions[posIndex];
         Invoke("NextPosition", showDuration);
     }
 
     void NextPosition() {
-        int ran = Random.Range(0, showPositions.Length);
-        transform.DOLocalMove(showPositions[ran], 0.2f);
+        int posIndex = Random.Range(0, showPositions.Length);
+        transform.DOLocalMove(showPositions[posIndex], 0.2f);
         // The move is tweened before the count is checked, so the last move starts just as the
         // sprite is deactivated.
         if(currentShowCount < totalShowCount) {

@@ -93,17 +93,17 @@ public class PlayerCharacter : Character {
                 for(int j = 0; j < skill.specialAni.Length; j++) {
                     // A per-iteration copy of j, because the closure below would otherwise capture
                     // the loop variable shared by all iterations (C# on .NET 3.5).
-                    int an = j;
+                    int index = j;
 
-                    skill.specialAni[an].OnAnimationComplete = () => {
-                        skill.specialAni[an].gameObject.SetActive(false);
+                    skill.specialAni[index].OnAnimationComplete = () => {
+                        skill.specialAni[index].gameObject.SetActive(false);
                     };
 
-                    for(int l = 0; l < skill.specialAni[an].sprites.Count; l++) {
+                    for(int l = 0; l < skill.specialAni[index].sprites.Count; l++) {
                         // Each special animation draws just below the hero's depth, one order
                         // lower per index. For example, with depth 10, index 0 draws at 9 and
                         // index 1 at 8.
-                        skill.specialAni[an].sprites[l].transform.FindChild("AESprite").GetComponent<SpriteRenderer>().sortingOrder = depth - (an + 1);
+                        skill.specialAni[index].sprites[l].transform.FindChild("AESprite").GetComponent<SpriteRenderer>().sortingOrder = depth - (index + 1);
                     }
                 }
             }
@@ -330,20 +330,20 @@ public class PlayerCharacter : Character {
     /// Entry point for skill buttons 0-3. While busy, the press is queued instead of interrupting
     /// the current action.
     /// </summary>
-    public void OnSkill(int num) {
+    public void OnSkill(int skillIndex) {
         if(state == CharacterState.ATTACK || state == CharacterState.SKILL) {
-            waitSkill = num;
+            waitSkill = skillIndex;
             return;
         } else {
-            DoSkill(num);
+            DoSkill(skillIndex);
         }
     }
 
-    public void DoSkill(int num) {
-        GameManager.Instance.UpdateQuest(QuestType.SKILL_USE, 1, num + 1);
+    public void DoSkill(int skillIndex) {
+        GameManager.Instance.UpdateQuest(QuestType.SKILL_USE, 1, skillIndex + 1);
         BattleManager.Instance.FadeOutBack();
-        // num must be a valid index into skillList.
-        Skill(skillList[num]);
+        // skillIndex must be a valid index into skillList.
+        Skill(skillList[skillIndex]);
     }
 
     public void FixedUpdate() {

@@ -63,11 +63,11 @@ public class SkillButton : MonoBehaviour {
 
             cool.fillAmount = time / total;
 
-            int pre = Mathf.CeilToInt(total) - Mathf.CeilToInt(time);
+            int secondsLeft = Mathf.CeilToInt(total) - Mathf.CeilToInt(time);
             if (label != null)
             {
                 label.gameObject.SetActive(true);
-                label.text = string.Format("{0:00}", pre);
+                label.text = string.Format("{0:00}", secondsLeft);
             }
         }
         else
