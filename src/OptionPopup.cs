@@ -99,8 +99,8 @@ public class OptionPopup : Popup
         this.restoreLabel.text = GameManager.Instance.GetText("load_server_data");
         this.btnRestoreLabel.text = GameManager.Instance.GetText("restore");
 
-        // The version string is fixed in code and has to be changed by hand on each release.
-        this.versionContentLabel.text = "1.1.22";
+        // Shows GameManager.version, which has to be changed by hand on each release.
+        this.versionContentLabel.text = GameManager.version;
     }
 
     // Use this for initialization
