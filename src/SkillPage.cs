@@ -88,7 +88,7 @@ public class SkillPage : MainPage
 
     public void ClickLevelUp()
     {
-        if (levelUpgradeBtn.btnSprite.spriteName == "coin frame02")
+        if (levelUpgradeBtn.btnSprite.spriteName == SkillUpgradeButton.disableSpriteName)
             return;
         if (GameManager.Instance.LevelUpSkill(currentTab + 1))
         {
@@ -101,7 +101,7 @@ public class SkillPage : MainPage
 
     public void ClickAtkUp()
     {
-        if (atkUpgradeBtn.btnSprite.spriteName == "coin frame02")
+        if (atkUpgradeBtn.btnSprite.spriteName == SkillUpgradeButton.disableSpriteName)
             return;
         if (GameManager.Instance.AtkUpSkill(currentTab + 1))
         {
@@ -113,7 +113,7 @@ public class SkillPage : MainPage
 
     public void ClickCoolUp()
     {
-        if (coolUpgradeBtn.btnSprite.spriteName == "coin frame02")
+        if (coolUpgradeBtn.btnSprite.spriteName == SkillUpgradeButton.disableSpriteName)
             return;
         if (GameManager.Instance.CoolUpSkill(currentTab + 1))
         {
