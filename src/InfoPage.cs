@@ -201,7 +201,7 @@ public class InfoPage : MainPage
 		this.levelupObj.transform.localPosition = new Vector3(pos, localPosition.y, localPosition.z);
 		// Within 172 of centre the frame stays centred; beyond it the frame is shifted back toward
 		// the edge, so pos 250 gives frame x -78 and pos -250 gives 78.
-		if (Mathf.Abs(pos) <= 172f)
+		if (Mathf.Abs(pos) <= levelupPosLimit)
 		{
 			localPosition = this.levelupFrame.localPosition;
 			this.levelupFrame.localPosition = new Vector3(0f, localPosition.y, localPosition.z);
@@ -210,11 +210,11 @@ public class InfoPage : MainPage
 		float x2 = 0f;
 		if (pos < 0f)
         {
-			x2 = -172f - pos;
+			x2 = -levelupPosLimit - pos;
 		}
         else
         {
-			x2 = 172f - pos;
+			x2 = levelupPosLimit - pos;
 		}
 		localPosition = this.levelupFrame.localPosition;
 		this.levelupFrame.localPosition = new Vector3(x2, localPosition.y, localPosition.z);
