@@ -58,7 +58,7 @@ public class CouponInputPopup : Popup {
                 break;
             case "4":
                 message += "\n" + GameManager.Instance.GetText("equip_set_name_"+param1);
-                GameManager.Instance.ChargeEquipSet((int)param1);
+                GameManager.Instance.ChargeEquipSet(param1);
                 break;
             case "5":
                 crew = GameManager.Instance.GetCrewData(param1);

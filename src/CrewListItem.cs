@@ -61,7 +61,7 @@ public class CrewListItem : MonoBehaviour
 		// example, 7 cards against a requirement of 10 gives a gauge fill of 0.7.
 		int req = crew.grade == CrewGrade.NONE ? GameManager.Instance.crewSummonRequireCard : GameManager.Instance.crewReinforceRequireCard;
 		// If req is zero, the float division gives infinity or NaN rather than throwing.
-		cardsGaugeSprite.fillAmount = (float)crew.currentCards / (float)req;
+		cardsGaugeSprite.fillAmount = (float)crew.currentCards / req;
 		cardsLabel.text = crew.currentCards + " / " + req;
 
 		selectCrewObj.SetActive(GameManager.Instance.PlayerData.crewSlot.ContainsValue(crew.id));

@@ -89,13 +89,13 @@ public class QuestListItem : MonoBehaviour
 		if (data.type == QuestType.PLAYER_LEVEL) {
 			// data.num must be non-zero for a meaningful fill; fillAmount is clamped by the
 			// sprite.
-			gaugeSprite.fillAmount = (float)GameManager.Instance.PlayerData.level / (float)data.num;
+			gaugeSprite.fillAmount = (float)GameManager.Instance.PlayerData.level / data.num;
 			gaugeNumLabel.text = GameManager.Instance.PlayerData.level + " / " + data.num;
 		} else if (data.type == QuestType.KILL_MONSTER) {
-			gaugeSprite.fillAmount = (float)GameManager.Instance.PlayerData.killedMonster / (float)data.num;
+			gaugeSprite.fillAmount = (float)GameManager.Instance.PlayerData.killedMonster / data.num;
 			gaugeNumLabel.text = GameManager.Instance.PlayerData.killedMonster + " / " + data.num;
 		} else if (data.totalSteps > 0) {
-			gaugeSprite.fillAmount = (float)data.currentSteps / (float)data.totalSteps;
+			gaugeSprite.fillAmount = (float)data.currentSteps / data.totalSteps;
 			gaugeNumLabel.text = data.currentSteps + " / " + data.totalSteps;
 		} else {
 			if (data.state == GPAchievementState.STATE_UNLOCKED) {

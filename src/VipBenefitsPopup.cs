@@ -26,11 +26,11 @@ public class VipBenefitsPopup : Popup {
 			int needExpTotal = GameManager.Instance.vipBenefitsModel [GameManager.Instance.PlayerData.vipLevel + 1].exp_total;
 			// Gauge is total exp over the next tier's cumulative total, e.g. 150 of 300 gives half
 			// full.
-			expGaugeSprite.fillAmount = (float)playerExp / (float)needExpTotal;
+			expGaugeSprite.fillAmount = (float)playerExp / needExpTotal;
 
 			// Scroll position is level over tier count, so level 2 of 10 gives 0.2.
 			scroll.value = (float)GameManager.Instance.PlayerData.vipLevel 
-				/ (float)GameManager.Instance.vipBenefitsModel.Length;
+				/ GameManager.Instance.vipBenefitsModel.Length;
 		}
 
 		for (int i = 0; i < GameManager.Instance.vipBenefitsModel.Length; i++) {
