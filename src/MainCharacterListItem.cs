@@ -167,7 +167,7 @@ public class MainCharacterListItem : MonoBehaviour
 	{
 		bottomLabel.gameObject.SetActive(!isCoin);
 		bottomCoinLabelObj.SetActive(isCoin);
-		if(isCoin == true)
+		if(isCoin)
 		{
 			coinLabel.text = str;
 		}
@@ -239,7 +239,7 @@ public class MainCharacterListItem : MonoBehaviour
 		
 		if( thisCrewData != null)
 		{
-			if (GameManager.Instance.UpgradeCrew( thisCrewData ) == true)
+			if (GameManager.Instance.UpgradeCrew( thisCrewData ))
             {
 				LevelupEffect();
                 // This indexes crewLevelEffect by slot, so the effect array must have an entry for
