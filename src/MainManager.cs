@@ -233,13 +233,13 @@ public class MainManager : MonoBehaviour {
 	{
 		if(currentMainPage.GetType() == typeof(InfoPage))
 		{
-			InfoPage temp = (InfoPage)currentMainPage;
-			temp.UnlockEffect(slot);
+			InfoPage infoPage = (InfoPage)currentMainPage;
+			infoPage.UnlockEffect(slot);
 		}
 		else if(currentMainPage.GetType() == typeof(CrewPage))
 		{
-			CrewPage temp = (CrewPage)currentMainPage;
-			temp.UnlockEffect(slot);
+			CrewPage crewPage = (CrewPage)currentMainPage;
+			crewPage.UnlockEffect(slot);
 		}
 	}
 	

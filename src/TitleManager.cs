@@ -106,8 +106,8 @@ public class TitleManager : MonoBehaviour
 	{
 		if(!PlayerPrefs.HasKey("ViewIntro")) {
 			GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/TutorialManager"));
-			TutorialManager temp = obj.GetComponent<TutorialManager>();
-			temp.InitIntro();
+			TutorialManager tutorial = obj.GetComponent<TutorialManager>();
+			tutorial.InitIntro();
 			UIManager.Instance.PageActive(false);
 			UIManager.Instance.PopupActive(false);
 			PlayerPrefs.SetInt("ViewIntro", 1);

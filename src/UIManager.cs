@@ -133,12 +133,12 @@ public class UIManager : MonoBehaviour {
 				// PageActive and PopupActive.
 				if (loadingObj == null) {return;}
 			}
-			GameObject tempObj = Instantiate(loadingObj) as GameObject;
-			tempObj.name = "Loading";
-			tempObj.transform.parent = transform;
-			tempObj.transform.localScale = Vector3.one;
-			tempObj.transform.localPosition = Vector3.zero;
-			currentLoading = tempObj.GetComponent<Loading>();
+			GameObject loadingInstance = Instantiate(loadingObj) as GameObject;
+			loadingInstance.name = "Loading";
+			loadingInstance.transform.parent = transform;
+			loadingInstance.transform.localScale = Vector3.one;
+			loadingInstance.transform.localPosition = Vector3.zero;
+			currentLoading = loadingInstance.GetComponent<Loading>();
 		}
 		currentLoading.SetLoading(type);
 
@@ -204,20 +204,20 @@ public class UIManager : MonoBehaviour {
 			GameManager.Log("OpenPopup Fail | popupName = " + popupName);
 			return null;
 		}
-		GameObject tempObj = Instantiate(prefab) as GameObject;
-		tempObj.name = popupName;
+		GameObject popupObj = Instantiate(prefab) as GameObject;
+		popupObj.name = popupName;
 		// Instances go under popupParent and are reset to unit scale and zero position, so a
 		// prefab's saved transform does not shift them.
-		tempObj.transform.parent = popupParent;
-		tempObj.transform.localScale = Vector3.one;
-		tempObj.transform.localPosition = Vector3.zero;
-		Popup getP = tempObj.GetComponent<Popup>();
+		popupObj.transform.parent = popupParent;
+		popupObj.transform.localScale = Vector3.one;
+		popupObj.transform.localPosition = Vector3.zero;
+		Popup popup = popupObj.GetComponent<Popup>();
 
 		// A prefab with no Popup component is destroyed, so nothing untracked is left in the
 		// scene.
-		if (getP == null) {
+		if (popup == null) {
 			GameManager.Log("OpenPopup GetComponenet Fail | popupName = " + popupName);
-			Destroy(tempObj);
+			Destroy(popupObj);
 			return null;
 		}
 
@@ -225,7 +225,7 @@ public class UIManager : MonoBehaviour {
 		if (popupList.Count > 0){
 			popupList[0].gameObject.SetActive(false);
 		}
-		popupList.Insert(0, getP);
+		popupList.Insert(0, popup);
 
 		PageActive(false);
 		PopupActive(true);
@@ -236,10 +236,10 @@ public class UIManager : MonoBehaviour {
 
 		// This is an exact type match, so only MessagePopup itself raises the depth to 91, not a
 		// subclass.
-		if (getP.GetType() == typeof(MessagePopup)) {
+		if (popup.GetType() == typeof(MessagePopup)) {
 			SetDepth(91);
 		}
-		return getP;
+		return popup;
 	}
 
 	public void OpenMessage ( string message ) {
@@ -275,8 +275,8 @@ public class UIManager : MonoBehaviour {
 		if (chatObj != null ) {
 			chatObj.SetMessage( isPlayer, name, message, callback);
 		} else {
-			GameObject tempObj = Resources.Load("Prefabs/Etc/chat_balloon") as GameObject;
-			GameObject obj = Instantiate(tempObj) as GameObject;
+			GameObject prefab = Resources.Load("Prefabs/Etc/chat_balloon") as GameObject;
+			GameObject obj = Instantiate(prefab) as GameObject;
 			obj.transform.parent = transform;
 			obj.transform.localScale = Vector3.one;
 			obj.transform.localPosition = pos;
@@ -296,8 +296,8 @@ public class UIManager : MonoBehaviour {
 		if (characterSpeech != null ) {
 			characterSpeech.SetMessage( message, callback);
 		} else {
-			GameObject tempObj = Resources.Load("Prefabs/Etc/town_character") as GameObject;
-			GameObject obj = Instantiate(tempObj) as GameObject;
+			GameObject prefab = Resources.Load("Prefabs/Etc/town_character") as GameObject;
+			GameObject obj = Instantiate(prefab) as GameObject;
 			obj.transform.parent = transform;
 			obj.transform.localScale = Vector3.one;
 			obj.transform.localPosition = Vector3.zero;
