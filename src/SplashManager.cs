@@ -44,7 +44,7 @@ public class SplashManager : MainPage
 	private void SetStateText(string key)
 	{
 		// A missing key is shown as the key text itself.
-		loadingLabel.text = TEXT.ContainsKey(key) ? TEXT[key] : key.ToString();
+		loadingLabel.text = TEXT.ContainsKey(key) ? TEXT[key] : key;
 	}
 
 	private void TextLoad(Locale locale)
