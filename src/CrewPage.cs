@@ -70,10 +70,10 @@ public class CrewPage : MainPage {
 	/// index of that slot, so it only runs while fewer than 5 are open.
 	/// </summary>
 	public void NoSlotEffect() {
-		int openLevel = GameManager.Instance.PlayerData.openedCrewSlot;
-		if(openLevel < 5) {
+		int openedSlot = GameManager.Instance.PlayerData.openedCrewSlot;
+		if(openedSlot < 5) {
 			noSlotSprite.gameObject.SetActive(true);
-			noSlotSprite.transform.localPosition = new Vector3(slots[openLevel].transform.localPosition.x, noSlotPos.y, noSlotPos.z);
+			noSlotSprite.transform.localPosition = new Vector3(slots[openedSlot].transform.localPosition.x, noSlotPos.y, noSlotPos.z);
 			noSlotSprite.alpha = 1f;
 			// Relative moves of -50/+50 alternate, so the sprite ends where it started while
 			// fading out during the last rise.

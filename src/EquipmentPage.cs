@@ -152,8 +152,8 @@ public class EquipmentPage : MainPage {
 	public void BuyEquip(EquipmentData data) {
 		if(GameManager.Instance.BuyEquip(data)) {
 			UpdatePage();
-			string s = string.Format(GameManager.Instance.GetText("equip_message"), GameManager.Instance.GetEquipName(data.id));
-			UIManager.Instance.OpenMessage(s, MessagePopupType.CONFIRM, delegate(bool isConfirm) {
+			string message = string.Format(GameManager.Instance.GetText("equip_message"), GameManager.Instance.GetEquipName(data.id));
+			UIManager.Instance.OpenMessage(message, MessagePopupType.CONFIRM, delegate(bool isConfirm) {
 				if(isConfirm) {
 					UIManager.Instance.Loading();
 					EquipEquipment(data);
@@ -204,8 +204,8 @@ public class EquipmentPage : MainPage {
 			setStateLabel.text = "-----";
 		}
 		else {
-			string s = GameManager.Instance.GetText("crew_atk_speed");
-			setStateLabel.text = string.Format(s, setBonus.buff);
+			string format = GameManager.Instance.GetText("crew_atk_speed");
+			setStateLabel.text = string.Format(format, setBonus.buff);
 		}
 	}
 

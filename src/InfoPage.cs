@@ -207,17 +207,17 @@ public class InfoPage : MainPage
 			this.levelupFrame.localPosition = new Vector3(0f, localPosition.y, localPosition.z);
 			return;
 		}
-		float x2 = 0f;
+		float frameX = 0f;
 		if (pos < 0f)
         {
-			x2 = -levelupPosLimit - pos;
+			frameX = -levelupPosLimit - pos;
 		}
         else
         {
-			x2 = levelupPosLimit - pos;
+			frameX = levelupPosLimit - pos;
 		}
 		localPosition = this.levelupFrame.localPosition;
-		this.levelupFrame.localPosition = new Vector3(x2, localPosition.y, localPosition.z);
+		this.levelupFrame.localPosition = new Vector3(frameX, localPosition.y, localPosition.z);
 	}
 
 	private void CloseLevelupWindow()
@@ -353,17 +353,17 @@ public class InfoPage : MainPage
 			this.childObj.CenterOn(this.playerInfoItem.transform);
 			return;
 		}
-		// Counts only filled slots, in crewSlot order, so num matches the page order built in
+		// Counts only filled slots, in crewSlot order, so pageIdx matches the page order built in
 		// UpdateInfo.
-		int num = -1;
-		foreach (KeyValuePair<string, int> current in GameManager.Instance.PlayerData.crewSlot)
+		int pageIdx = -1;
+		foreach (KeyValuePair<string, int> slot in GameManager.Instance.PlayerData.crewSlot)
 		{
-			if (current.Value > 0)
+			if (slot.Value > 0)
 			{
-				num++;
-				if (int.Parse(current.Key) == idx)
+				pageIdx++;
+				if (int.Parse(slot.Key) == idx)
 				{
-					this.childObj.CenterOn(this.crewInfoItems[num].transform);
+					this.childObj.CenterOn(this.crewInfoItems[pageIdx].transform);
 					break;
 				}
 			}
@@ -374,29 +374,29 @@ public class InfoPage : MainPage
 	{
 		this.crewNames.Clear();
 		this.playerInfoItem.SetData(GameManager.Instance.GetPlayerStatData());
-		int num = 0;
-		foreach (KeyValuePair<string, int> current in GameManager.Instance.PlayerData.crewSlot)
+		int crewCount = 0;
+		foreach (KeyValuePair<string, int> slot in GameManager.Instance.PlayerData.crewSlot)
 		{
 			// Slot values of 0 or below are empty and get no page.
-			if (current.Value > 0)
+			if (slot.Value > 0)
 			{
-				this.crewInfoItems[num].SetData(GameManager.Instance.GetCrewStatData(current.Value));
-				this.crewInfoItems[num].gameObject.SetActive(true);
-				CrewData crewData = GameManager.Instance.GetCrewData(current.Value);
+				this.crewInfoItems[crewCount].SetData(GameManager.Instance.GetCrewStatData(slot.Value));
+				this.crewInfoItems[crewCount].gameObject.SetActive(true);
+				CrewData crewData = GameManager.Instance.GetCrewData(slot.Value);
 				this.crewNames.Add(GameManager.Instance.GetText(crewData.name) + string.Format(GameManager.Instance.GetText("reinforce_name"), crewData.reinforce));
-				num++;
+				crewCount++;
 			}
 		}
 		// Pages left over from a larger party are hidden.
-		if (num < this.crewInfoItems.Length)
+		if (crewCount < this.crewInfoItems.Length)
 		{
-			for (int i = num; i < this.crewInfoItems.Length; i++)
+			for (int i = crewCount; i < this.crewInfoItems.Length; i++)
 			{
 				this.crewInfoItems[i].gameObject.SetActive(false);
 			}
 		}
 		// currentCrewCount must be set before SetInfoTitle, which uses it for the right arrow.
-		this.currentCrewCount = num;
+		this.currentCrewCount = crewCount;
 		this.SetInfoTitle();
 	}
 

@@ -32,26 +32,26 @@ public class OverLimitPage : MainPage
 		this.texture = (Resources.Load(crewData.iconPath) as Texture2D);
 		this.crewTexture.mainTexture = this.texture;
 		// Stays empty for a type outside the three cases, leaving "()" after the name.
-		string text = string.Empty;
+		string typeName = string.Empty;
 		switch (crewData.type)
 		{
 		case CrewType.MELEE:
 			this.crewTypeSprite.spriteName = "monster frame_01";
 			this.crewTypeIcon.spriteName = "icon_sword";
-			text = GameManager.Instance.GetText("type_melee");
+			typeName = GameManager.Instance.GetText("type_melee");
 			break;
 		case CrewType.RANGE:
 			this.crewTypeSprite.spriteName = "monster frame_02";
 			this.crewTypeIcon.spriteName = "icon_bow";
-			text = GameManager.Instance.GetText("type_range");
+			typeName = GameManager.Instance.GetText("type_range");
 			break;
 		case CrewType.MAGIC:
 			this.crewTypeSprite.spriteName = "monster frame_03";
 			this.crewTypeIcon.spriteName = "icon_magic";
-			text = GameManager.Instance.GetText("type_magic");
+			typeName = GameManager.Instance.GetText("type_magic");
 			break;
 		}
-		this.crewNameLabel.text = GameManager.Instance.GetText(crewData.name) + "(" + text + ")";
+		this.crewNameLabel.text = GameManager.Instance.GetText(crewData.name) + "(" + typeName + ")";
 		this.crewDescLabel.text = GameManager.Instance.GetText(crewData.desc);
 		// The count shown is entries left out of the maximum, so 3 entered of 5 gives (2/5).
 		this.btnStartLabel.text = string.Concat(new object[]
@@ -91,8 +91,8 @@ public class OverLimitPage : MainPage
 		for (int i = 0; i < this.listItems.Length; i++)
 		{
 			// Stages are numbered from 1.
-			int num = i + 1;
-			this.listItems[i].SetData(num, data.rewarded.Contains(num), num <= data.cleard, this.texture);
+			int stage = i + 1;
+			this.listItems[i].SetData(stage, data.rewarded.Contains(stage), stage <= data.cleard, this.texture);
 		}
 	}
 

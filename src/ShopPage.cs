@@ -83,14 +83,14 @@ public class ShopPage : MainPage
 			}
 			else
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.listItemObj);
-				gameObject.name = "shop_list_item_" + i;
-				gameObject.transform.parent = this.grid.transform;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.localPosition = Vector3.zero;
-				ShopListItem component = gameObject.GetComponent<ShopListItem>();
-				component.SetData(datas[i]);
-				this.listItems.Add(component);
+				GameObject itemObj = UnityEngine.Object.Instantiate<GameObject>(this.listItemObj);
+				itemObj.name = "shop_list_item_" + i;
+				itemObj.transform.parent = this.grid.transform;
+				itemObj.transform.localScale = Vector3.one;
+				itemObj.transform.localPosition = Vector3.zero;
+				ShopListItem item = itemObj.GetComponent<ShopListItem>();
+				item.SetData(datas[i]);
+				this.listItems.Add(item);
 			}
 		}
 		if (datas.Count < this.listItems.Count)

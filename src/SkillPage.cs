@@ -132,23 +132,23 @@ public class SkillPage : MainPage
 
     void SetInfo()
     {
-        int level = currentTab + 1;
-        SkillLevelStatData data = GameManager.Instance.GetPlayerSkillStatData(level);
-        SkillLevelStatData nextData = GameManager.Instance.GetPlayerNextSkillStatData(level);
-        SkillInfo info = GameManager.Instance.GetPlayerSkillInfo(level);
+        int skillId = currentTab + 1;
+        SkillLevelStatData data = GameManager.Instance.GetPlayerSkillStatData(skillId);
+        SkillLevelStatData nextData = GameManager.Instance.GetPlayerNextSkillStatData(skillId);
+        SkillInfo info = GameManager.Instance.GetPlayerSkillInfo(skillId);
 
-        skillIconSprite.spriteName = iconString + level.ToString();
+        skillIconSprite.spriteName = iconString + skillId.ToString();
         if (info != null)
         {
-            skillNameLabel.text = GameManager.Instance.GetText(this.playerSkillNameString + level.ToString()) + " " +
+            skillNameLabel.text = GameManager.Instance.GetText(this.playerSkillNameString + skillId.ToString()) + " " +
                                   "[ff0000]Lv " + info.level.ToString() + "[-]";
-            skillDescLabel.text = GameManager.Instance.GetText(this.playerSkillDescString + level.ToString());
+            skillDescLabel.text = GameManager.Instance.GetText(this.playerSkillDescString + skillId.ToString());
         }
         else
         {
-            skillNameLabel.text = GameManager.Instance.GetText(this.playerSkillNameString + level.ToString()) + " " +
+            skillNameLabel.text = GameManager.Instance.GetText(this.playerSkillNameString + skillId.ToString()) + " " +
                                   "[ff0000]Lv 0[-]";
-            skillDescLabel.text = GameManager.Instance.GetText(this.playerSkillDescString + level.ToString());
+            skillDescLabel.text = GameManager.Instance.GetText(this.playerSkillDescString + skillId.ToString());
         }
 
         string arrowChar = GameManager.Instance.GetText("arrow_char");
@@ -181,7 +181,7 @@ public class SkillPage : MainPage
             levelNeedLabel.text = GameManager.Instance.GetText("need_level") + " " + nextData.require_level.ToString();
         }
 
-        if (level == 1)
+        if (skillId == 1)
         {
             atkObj.SetActive(false);
             coolObj.SetActive(false);
