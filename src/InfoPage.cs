@@ -417,7 +417,7 @@ public class InfoPage : MainPage
 		this.noSlotSprite.transform.localPosition = new Vector3(this.crewItems[openedSlot].transform.localPosition.x, this.noSlotPos.y, this.noSlotPos.z);
 		this.noSlotSprite.alpha = 1f;
 		// Five chained 50-unit moves, then a fade with a final move, bounce the sprite and leave
-		// it 50 below where it started.
+		// it where it started.
 		this.noSlotSprite.transform.DOLocalMoveY(-50f, 0.3f, false).SetRelative(true).OnComplete(delegate
 		{
 			this.noSlotSprite.transform.DOLocalMoveY(50f, 0.3f, false).SetRelative(true).OnComplete(delegate
