@@ -38,48 +38,48 @@ public class CouponInputPopup : Popup {
         if (cheatStrs[0] != "!9173!")
             return;
         string message = "\n"+GameManager.Instance.GetText("rewarded");
-        int param1 = int.Parse(cheatStrs[2]);
-        ulong param2 = ulong.Parse(cheatStrs[3]);
+        int id = int.Parse(cheatStrs[2]);
+        ulong value = ulong.Parse(cheatStrs[3]);
         CrewData crew;
         switch (cheatStrs[1])
         {
             case "1":
                 
-                GameManager.Instance.ChargeCoin(param2);
-                message += "\n" + GameManager.Instance.GetText("coin")+" "+GameManager.Instance.GetNumText(param2);
+                GameManager.Instance.ChargeCoin(value);
+                message += "\n" + GameManager.Instance.GetText("coin")+" "+GameManager.Instance.GetNumText(value);
                 break;
             case "2":
-                message += "\n" + GameManager.Instance.GetText("gem") + " " + string.Format(GameManager.Instance.GetText("num"), param2);
-                GameManager.Instance.ChargeGem((int)param2);
+                message += "\n" + GameManager.Instance.GetText("gem") + " " + string.Format(GameManager.Instance.GetText("num"), value);
+                GameManager.Instance.ChargeGem((int)value);
                 break;
             case "3":
-                message += "\n" + GameManager.Instance.GetText("badge") + " " + string.Format(GameManager.Instance.GetText("num"), param2);
-                GameManager.Instance.ChargeBadge((int)param2);
+                message += "\n" + GameManager.Instance.GetText("badge") + " " + string.Format(GameManager.Instance.GetText("num"), value);
+                GameManager.Instance.ChargeBadge((int)value);
                 break;
             case "4":
-                message += "\n" + GameManager.Instance.GetText("equip_set_name_"+param1);
-                GameManager.Instance.ChargeEquipSet(param1);
+                message += "\n" + GameManager.Instance.GetText("equip_set_name_"+id);
+                GameManager.Instance.ChargeEquipSet(id);
                 break;
             case "5":
-                crew = GameManager.Instance.GetCrewData(param1);
-                message += "\n" + GameManager.Instance.GetText(crew.name) + " "+ string.Format(GameManager.Instance.GetText("card_num"), param2);
-                GameManager.Instance.ChargeCard(param1, (int)param2);
+                crew = GameManager.Instance.GetCrewData(id);
+                message += "\n" + GameManager.Instance.GetText(crew.name) + " "+ string.Format(GameManager.Instance.GetText("card_num"), value);
+                GameManager.Instance.ChargeCard(id, (int)value);
                 break;
             case "6":
-                GameManager.Instance.ChargeAutoScroll((int)param2);
-                message += "\n" + string.Format(GameManager.Instance.GetText("special_auto_scroll"),param2/60);
+                GameManager.Instance.ChargeAutoScroll((int)value);
+                message += "\n" + string.Format(GameManager.Instance.GetText("special_auto_scroll"),value/60);
                 break;
             case "7":
-                BattleManager.Instance.StartStage((int)param2);
+                BattleManager.Instance.StartStage((int)value);
                 break;
             case "8":
-                GameManager.Instance.FasterMine((int)param2);
+                GameManager.Instance.FasterMine((int)value);
                 break;
             case "9":
-                BattleManager.Instance.overLimitTrialTime = param2;
+                BattleManager.Instance.overLimitTrialTime = value;
                 break;
             case "10":
-                BattleManager.Instance.overLimitTrialTime = param2;
+                BattleManager.Instance.overLimitTrialTime = value;
                 break;
         }
         

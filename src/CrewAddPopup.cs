@@ -15,18 +15,18 @@ public class CrewAddPopup : Popup
         datas.Clear();
         List<CrewData> rawList = GameManager.Instance.GetAvailableCrewList();
 		titleLabel.text = GameManager.Instance.GetText ("mercenary");
-        List<int> tempDatas = new List<int>();
+        List<int> sortedIds = new List<int>();
         for (int i = 0; i < rawList.Count; i++)
         {
-            tempDatas.Add(rawList[i].id);
+            sortedIds.Add(rawList[i].id);
         }
-        tempDatas.Sort();
+        sortedIds.Sort();
 
-        for (int j = 0; j < tempDatas.Count; j++)
+        for (int j = 0; j < sortedIds.Count; j++)
         {
             for (int i = 0; i < rawList.Count; i++)
             {
-                if (rawList[i].id == tempDatas[j])
+                if (rawList[i].id == sortedIds[j])
                 {
                     datas.Add(rawList[i]);
                     break;

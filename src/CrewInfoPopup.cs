@@ -175,9 +175,9 @@ public class CrewInfoPopup : Popup
 
         // The product is computed in float, so very large attack values lose precision before the
         // cast back to ulong.
-        ulong cAtk = (ulong)((float)reinforceAtk * ((float)thisData.reinforce*0.1f)) + ((ulong)thisData.reinforce*10);
+        ulong bonusAtk = (ulong)((float)reinforceAtk * ((float)thisData.reinforce*0.1f)) + ((ulong)thisData.reinforce*10);
 
-        string label = GameManager.Instance.GetText("stat_name_atk") + " " + GameManager.Instance.GetNumText(reinforceAtk) + "(+[ff0000]" + GameManager.Instance.GetNumText(cAtk) + "[-])";
+        string label = GameManager.Instance.GetText("stat_name_atk") + " " + GameManager.Instance.GetNumText(reinforceAtk) + "(+[ff0000]" + GameManager.Instance.GetNumText(bonusAtk) + "[-])";
 
         label += "\n" + GameManager.Instance.GetText("critical") + " " + Mathf.RoundToInt(levelData.cri * 100) + "%";
 
@@ -293,17 +293,17 @@ public class CrewInfoPopup : Popup
             ani.transform.parent = summonEffectCrewParent;
             ani.transform.localScale = new Vector3(-1, 1, 1);
         }
-        Vector3 cPos = Vector3.zero;
+        Vector3 crewPosition = Vector3.zero;
         // Uses the per-crew offset from crewPos, or zero when the id is not listed.
         for (int i = 0; i < crewPos.Length; i++)
         {
             if (crewPos[i].id == thisData.id)
             {
-                cPos = crewPos[i].pos;
+                crewPosition = crewPos[i].pos;
                 break;
             }
         }
-        waitAni.transform.localPosition = cPos;
+        waitAni.transform.localPosition = crewPosition;
         playerChatLabel.text = string.Format(GameManager.Instance.GetText("player_summon_comment"), GameManager.Instance.GetText(thisData.name));
         crewChatLabel.text = GameManager.Instance.GetText(thisData.summonComment);
 
@@ -363,7 +363,7 @@ public class CrewInfoPopup : Popup
 
         // Fetched before the grade test. The stat text must come from the post-upgrade data, while
         // the title needs the old grade.
-        CrewData cData = GameManager.Instance.GetCrewData(thisData.id);
+        CrewData upgradedData = GameManager.Instance.GetCrewData(thisData.id);
 
         if (thisData.grade == CrewGrade.NONE)
         {
@@ -376,7 +376,7 @@ public class CrewInfoPopup : Popup
             upgradeDescLabel.text = string.Format(GameManager.Instance.GetText("crew_reinforce_success"), GameManager.Instance.GetText(thisData.name));
         }
 
-        thisData = cData;
+        thisData = upgradedData;
         upgradeStatLabel.text = GetReinforceStatLabel();
 
         upgradeTitleSprite.MakePixelPerfect();

@@ -76,13 +76,13 @@ public class MessagePopup : Popup
         }
 
 
-        int oHeight = borderSprite.height;
+        int borderHeight = borderSprite.height;
 
         // Extra height beyond one line of text. For example, a printed height of 60 with font size
         // 20 and spacing 4 gives 36, which is added to the border.
         int overLine = (int)messageLabel.printedSize.y - (messageLabel.fontSize + messageLabel.spacingY);
 
-        borderSprite.height = oHeight + overLine;
+        borderSprite.height = borderHeight + overLine;
 
         // The buttons move down by the same amount so they stay below the message.
         if (btnObj.activeSelf)

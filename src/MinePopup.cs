@@ -114,15 +114,14 @@ public class MinePopup : Popup
 
         if (GameManager.Instance.PlayerData.currentMine != null)
         {
-            // Despite the name this is elapsed seconds since the trip began, e.g. now 1000, start
-            // 400 gives 600.
-            int remainTime = (int)(GameManager.Instance.GetCurrentTime() - GameManager.Instance.PlayerData.currentMine.startTime);
+            // Elapsed seconds since the trip began, e.g. now 1000, start 400 gives 600.
+            int elapsedTime = (int)(GameManager.Instance.GetCurrentTime() - GameManager.Instance.PlayerData.currentMine.startTime);
 
             // Mine ids are 1-based while mineModel is 0-based, so id 3 reads mineModel[2].
             MineData current = GameManager.Instance.mineModel[GameManager.Instance.PlayerData.currentMine.id - 1];
             // A trip still running skips the list and opens the countdown; a finished one falls
             // through to the list and is never rewarded here.
-            if (current.time > remainTime)
+            if (current.time > elapsedTime)
             {
                 ViewMine(current);
                 return;

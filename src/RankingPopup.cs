@@ -29,11 +29,11 @@ public class RankingPopup : Popup
     /// The player's own weekly score, when present, goes at index 0 ahead of the global list, so
     /// the player can appear twice.
     /// </summary>
-    void SetRankingData(GPLeaderBoard lb)
+    void SetRankingData(GPLeaderBoard leaderboard)
 	{
 		rankingDatas.Clear();
-        GPScore score = lb.GetCurrentPlayerScore(GPBoardTimeSpan.WEEK, GPCollectionType.GLOBAL);
-        var list = lb.GetScoresList(GPBoardTimeSpan.WEEK, GPCollectionType.GLOBAL);
+        GPScore score = leaderboard.GetCurrentPlayerScore(GPBoardTimeSpan.WEEK, GPCollectionType.GLOBAL);
+        var list = leaderboard.GetScoresList(GPBoardTimeSpan.WEEK, GPCollectionType.GLOBAL);
         if (score != null)
         {
             rankingDatas.Add(score);
