@@ -200,7 +200,7 @@ public class ChestPopup : Popup
         GameManager.Instance.UpdateQuest(QuestType.CHEST, 1, 0);
     }
 
-    IEnumerator ShowInterstitialAd(RewardData reward)
+    IEnumerator DelayShowRewardData(RewardData reward)
     {
         yield return new WaitForFixedUpdate();
         ShowRewardData(false, reward);
@@ -217,7 +217,7 @@ public class ChestPopup : Popup
             return;
         GameManager.Instance.UpdateQuest(QuestType.CHEST, 1, 0);
         RewardData cardReward = GameManager.Instance.GetFreeCardRewardData();
-        StartCoroutine(ShowInterstitialAd(cardReward));
+        StartCoroutine(DelayShowRewardData(cardReward));
     }
 
     public void OnGemCardBtn()

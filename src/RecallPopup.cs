@@ -33,7 +33,7 @@ public class RecallPopup : Popup
     public UILabel crewChatLabel;
 
     bool isCompleteAni = false;
-    bool isDoRcall = false;
+    bool isDoRecall = false;
 
     public override void Start()
     {
@@ -133,8 +133,8 @@ public class RecallPopup : Popup
     {
         // Ignores taps before the animation ends and any repeat tap, so DoRecall runs at most once
         // per popup.
-        if (!isCompleteAni || isDoRcall) return;
-        isDoRcall = true;
+        if (!isCompleteAni || isDoRecall) return;
+        isDoRecall = true;
         GameManager.Instance.DoRecall(); 
         Close();
     }
