@@ -39,9 +39,9 @@ public class CrewAddListItem : MonoBehaviour {
 			thisPopup.Close();
 			GameManager.Instance.SetCurrentCrew(thisId);
 		}else {
-			MinePopup mpop = (MinePopup)thisPopup;
+			MinePopup minePopup = (MinePopup)thisPopup;
 			// The mark only toggles when MinePopup accepts the change.
-			if (mpop.ClickAddCrew(thisId)) {
+			if (minePopup.ClickAddCrew(thisId)) {
 				if (mineObj.activeSelf) {
 					mineObj.SetActive(false);
 					mineObj2.SetActive(false);

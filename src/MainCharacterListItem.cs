@@ -163,17 +163,17 @@ public class MainCharacterListItem : MonoBehaviour
 		}
 	}
 	
-	void SetCoinLabel(bool isCoin, string str)
+	void SetCoinLabel(bool isCoin, string text)
 	{
 		bottomLabel.gameObject.SetActive(!isCoin);
 		bottomCoinLabelObj.SetActive(isCoin);
 		if(isCoin)
 		{
-			coinLabel.text = str;
+			coinLabel.text = text;
 		}
 		else
 		{
-			bottomLabel.text = str;
+			bottomLabel.text = text;
 		}
 	}
 	

@@ -16,39 +16,39 @@ public class PartyBonusListItem : MonoBehaviour
 				characterItems [i].Init ();
 			else {
 				CrewData crew = GameManager.Instance.GetCrewData (data.crew [i]);
-				Texture2D t = Resources.Load<Texture2D> (crew.iconPath);
-				string s = string.Empty;
+				Texture2D icon = Resources.Load<Texture2D> (crew.iconPath);
+				string frameName = string.Empty;
 				switch (crew.type) {
 				case CrewType.MELEE:
-					s = "monster frame_01";
+					frameName = "monster frame_01";
 					break;
 				case CrewType.RANGE:
-					s = "monster frame_02";
+					frameName = "monster frame_02";
 					break;
 				case CrewType.MAGIC:
-					s = "monster frame_03";
+					frameName = "monster frame_03";
 					break;
 				}
 				// A member counts as enabled only if its id is among the values of the player's
 				// crew slots.
-				characterItems [i].SetData (t, s, GameManager.Instance.PlayerData.crewSlot.ContainsValue (crew.id));
+				characterItems [i].SetData (icon, frameName, GameManager.Instance.PlayerData.crewSlot.ContainsValue (crew.id));
 			}
 		}
 
 		nameLabel.text = GameManager.Instance.GetText (data.name);
-		string app = string.Empty;
+		string buffName = string.Empty;
 		switch (data.buff_type) {
 		case 1:
-			app = GameManager.Instance.GetText ("stat_name_atk");
+			buffName = GameManager.Instance.GetText ("stat_name_atk");
 			break;
 		case 2:
-			app = GameManager.Instance.GetText ("critical");
+			buffName = GameManager.Instance.GetText ("critical");
 			break;
 		case 3:
-			app = GameManager.Instance.GetText ("coin_bonus");
+			buffName = GameManager.Instance.GetText ("coin_bonus");
 			break;
 		}
 		// buff is a fraction: 0.15 shows "+15%".
-		buffLabel.text = app + " +" + (data.buff * 100f) + "%";
+		buffLabel.text = buffName + " +" + (data.buff * 100f) + "%";
 	}
 }
