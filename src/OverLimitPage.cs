@@ -54,15 +54,7 @@ public class OverLimitPage : MainPage
 		this.crewNameLabel.text = GameManager.Instance.GetText(crewData.name) + "(" + typeName + ")";
 		this.crewDescLabel.text = GameManager.Instance.GetText(crewData.desc);
 		// The count shown is entries left out of the maximum, so 3 entered of 5 gives (2/5).
-		this.btnStartLabel.text = string.Concat(new object[]
-		{
-			GameManager.Instance.GetText("over_limit"),
-			"(",
-			overLimitProgressData.enterMax - overLimitProgressData.entered,
-			"/",
-			overLimitProgressData.enterMax,
-			")"
-		});
+		this.btnStartLabel.text = GameManager.Instance.GetText("over_limit") + "(" + (overLimitProgressData.enterMax - overLimitProgressData.entered) + "/" + overLimitProgressData.enterMax + ")";
 		this.SetList(overLimitProgressData);
 	}
 
@@ -71,15 +63,7 @@ public class OverLimitPage : MainPage
 		base.UpdatePage();
 		OverLimitProgressData overLimitProgressData = GameManager.Instance.GetOverLimitProgressData();
 		this.SetList(overLimitProgressData);
-		this.btnStartLabel.text = string.Concat(new object[]
-		{
-			GameManager.Instance.GetText("over_limit"),
-			"(",
-			overLimitProgressData.enterMax - overLimitProgressData.entered,
-			"/",
-			overLimitProgressData.enterMax,
-			")"
-		});
+		this.btnStartLabel.text = GameManager.Instance.GetText("over_limit") + "(" + (overLimitProgressData.enterMax - overLimitProgressData.entered) + "/" + overLimitProgressData.enterMax + ")";
 	}
 
 	/// <summary>
@@ -106,14 +90,6 @@ public class OverLimitPage : MainPage
 		BattleManager.Instance.StartOverLimit();
 		// Progress is read again after StartOverLimit so the label shows the new remaining count.
 		OverLimitProgressData overLimitProgressData = GameManager.Instance.GetOverLimitProgressData();
-		this.btnStartLabel.text = string.Concat(new object[]
-		{
-			GameManager.Instance.GetText("over_limit"),
-			"(",
-			overLimitProgressData.enterMax - overLimitProgressData.entered,
-			"/",
-			overLimitProgressData.enterMax,
-			")"
-		});
+		this.btnStartLabel.text = GameManager.Instance.GetText("over_limit") + "(" + (overLimitProgressData.enterMax - overLimitProgressData.entered) + "/" + overLimitProgressData.enterMax + ")";
 	}
 }
