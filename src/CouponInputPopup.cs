@@ -147,7 +147,6 @@ public class CouponInputPopup : Popup {
 
         if (input.value.Length < 2)
             return;
-        string prefix = input.value.Substring(0, 2);
 
         StartCoroutine(Protocol.Instance.CheckCoupon(input.value));
     }
