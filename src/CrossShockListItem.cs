@@ -34,8 +34,8 @@ public class CrossShockListItem : MonoBehaviour
 		
 		nameLabel.text = data.name;
 		descLabel.text = data.desc;
-		// The reward shown is always 30, formatted through the "num" text.
-		btnRewardLabel.text = string.Format(GameManager.Instance.GetText("num"),30);
+		// The reward shown is always CrossShockManager.rewardGem, formatted through the "num" text.
+		btnRewardLabel.text = string.Format(GameManager.Instance.GetText("num"),CrossShockManager.rewardGem);
 	}
 
 	public void SetTexture(Texture2D texture)
